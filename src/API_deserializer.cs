@@ -969,3 +969,8 @@ public partial class AddressDataComType {
         }
     }
 }
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.17929")]
+[System.SerializableAttribute()]
+public partial class CommissionData2ComType {
+}

@@ -6,16 +6,9 @@ using System.Xml.Serialization;
 using System.Collections.Generic;
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
-using DevExpress.XtraGrid;
-using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraLayout;
 
 using DevExpress.Xpo;
-using TranslationStrings;
-using KursOrganizer;
-using K3DBAL;
 
 namespace AbacusSchnittstelle
 {

@@ -12,8 +12,6 @@ using DevExpress.Data.Filtering;
 using DevExpress.Utils;
 using DevExpress.Xpo;
 using DevExpress.XtraEditors;
-using DevExpress.XtraSplashScreen;
-using DevExpress.XtraWaitForm;
 
 using K3Daten;
 using K3Daten.Data;

@@ -1,6 +1,5 @@
 #region
 
-using DevExpress.XtraGrid.Views.Grid;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,30 +9,14 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using Abacus;
-using AbacusSchnittstelle.Properties;
 using DevExpress.Data.Filtering;
 using DevExpress.Utils;
 using DevExpress.Xpo;
 using DevExpress.XtraEditors;
-using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Views.BandedGrid;
-using DevExpress.XtraGrid.Views.BandedGrid.ViewInfo;
 using DevExpress.XtraLayout;
 using DevExpress.XtraVerticalGrid;
-using DevExpress.XtraVerticalGrid.Helpers;
-using DevExpress.XtraVerticalGrid.Rows;
 using K3.classes;
 using K3Daten;
-using KursOrganizer.classes;
-using MenuTranslations;
-using TranslationStrings;
-using static AbacusSchnittstelle.globalFunctions;
-using static initAllData.xPBasics;
-using static K3Daten.HelperClassesToBAL;
-using static K3Daten.publicEnumerators;
-using TranslationsInterOP;
-using static log4netHelper;
 
 #endregion
 
@@ -109,20 +92,17 @@ namespace AbacusSchnittstelle
 
             // The booking year runs from startBuchungsjahr to the day before it one year later.
             // Only the day and month prefix, the first six characters such as "01.07.", are taken
-            // from each date. Example: a start of 01.07. for year 2020 gives 01.07.2020 to
-            // 30.06.2021.
+            // from the start. Example: a start of 01.07. for year 2020 gives 01.07.2020 to
+            // 30.06.2021, a start of 01.01. gives 01.01.2020 to 31.12.2020.
             DateTime dateMinTmp = startBuchungsjahr;
-            DateTime dateMaxTmp = startBuchungsjahr.AddDays(-1);
             string d1 = startBuchungsjahr.ToShortDateString().Substring(0, 6);
-            string d2 = dateMaxTmp.ToShortDateString().Substring(0, 6);
             using (UnitOfWork uow = globaleWerte.Instance().dbConnect.GetNewUnitOfWork())
             {
                 using (XPCollection<tblCashTermine> collCash = new XPCollection<tblCashTermine>(uow))
                 {
                     collCash.Load();
                     DateTime dateMinThisYear = DateTime.Parse(d1 + Convert.ToInt16(year));
-                    DateTime dateMaxThisYear = DateTime.Parse(d2 + Convert.ToInt16(year))
-                        .AddYears(1); //add one year because of a month range is required
+                    DateTime dateMaxThisYear = dateMinThisYear.AddYears(1).AddDays(-1);
                     CriteriaOperator criteria = CriteriaOperator.Parse("inBuchhaltungUebertragen = false");
                     // Here the count covers all untransferred bookings, with no date limit.
                     collCash.Filter = criteria;

@@ -1,17 +1,10 @@
 using System;
 using System.Data;
 using DevExpress.XtraEditors;
-using DevExpress.XtraTab;
 using DevExpress.XtraVerticalGrid;
-using KursOrganizer;
-using Globals;
-using DevExpress.XtraVerticalGrid.Rows;
 using Microsoft.Win32;
 using DevExpress.XtraEditors.Repository;
 using K3Daten;
-using DevExpress.XtraGrid;
-using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.Utils;
 using DevExpress.Xpo;
 

@@ -1,6 +1,5 @@
 using DevExpress.XtraEditors;
 using K3Daten;
-using KursOrganizer.classes;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -8,31 +7,15 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.Utils;
-using DevExpress.XtraGrid;
-using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using DevExpress.Xpo;
 using System.Globalization;
 using K3.classes;
-using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Views.Layout.ViewInfo;
-using DevExpress.XtraLayout.Helpers;
-using DBAL;
-using K3.classes.Importer;
 using K3;
 using TranslationStrings = K3Daten.TranslationStrings;
 using K3Daten.Data;
 using DevExpress.XtraEditors.Repository;
-using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraEditors.Controls;
-using K3Daten.VertragsAbrechnung;
-using DevExpress.XtraGrid.Views.BandedGrid.ViewInfo;
-using DevExpress.XtraGrid.Views.BandedGrid;
-using DevExpress.XtraGrid.Views.Layout;
-using TranslationsInterOP;
 using DevExpress.Data;
-using Attribute = K3Daten.Attribute;
-using Kursmappen;
-using K3.classes.Alert;
 using System.Security;
 
 namespace AbacusSchnittstelle

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 using K3Daten;
-using K3DBAL;
 using System.Collections;
 using System.Data.OleDb;
 using System.Linq;

@@ -8,14 +8,9 @@ using System.Windows.Forms;
 using DevExpress.Xpo;
 using K3Daten;
 using K3Daten.Data;
-using DevExpress.Xpo.DB;
-using K3DBAL.Helpers;
-using static TranslationStrings.CultureHandling;
 using static K3Daten.Helpers;
 using System.Globalization;
 using DevExpress.XtraVerticalGrid;
-using DevExpress.XtraVerticalGrid.Rows;
-using Login;
 
 namespace AbacusSchnittstelle
 {

@@ -6,24 +6,17 @@ using System.Data.Sql;
 using System.Configuration;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using Login;
 using System.Linq;
 using DevExpress.Xpo;
 
 using K3;
-using K3.Properties;
 
 using System.Globalization;
 using System.Data.SqlClient;
-using DevExpress.Xpo.DB;
 using DevExpress.XtraEditors.Repository;
-using TLSTranslationService;
 using System.Windows.Forms.VisualStyles;
 using K3Daten.Data;
-using K3DBALExceptions.Exceptions;
 using System.ComponentModel;
-using DevExpress.Data.Helpers;
-using DevExpress.Xpo.Logger;
 using K3Daten;
 
 namespace AbacusSchnittstelle

@@ -13,7 +13,6 @@ using System.Data;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using System.Globalization;
-using TranslationStrings;
 
 
 namespace AbacusSchnittstelle
@@ -313,8 +312,8 @@ namespace AbacusSchnittstelle
             btnletzteDatenabholenProbe.Enabled = true;
             K3Daten.Data.CashLoaders.Instance().loadCashTermineBuchhaltung();
             // Batch numbers are sorted and deduplicated, and each appears once in both selection
-            // boxes.
-            var stapelnummern= K3Daten.Data.CashLoaders.Instance().cashWrapperList.OrderBy(c => c.BuchhaltungsstapelNummer).Select(c => c.BuchhaltungsstapelNummer).Distinct();
+            // boxes; bookings not yet in a batch (number 0) add none.
+            var stapelnummern= K3Daten.Data.CashLoaders.Instance().cashWrapperList.Where(c => c.BuchhaltungsstapelNummer > 0).OrderBy(c => c.BuchhaltungsstapelNummer).Select(c => c.BuchhaltungsstapelNummer).Distinct();
             foreach (var item in stapelnummern)
             {
                 this.cboStapelAuswählen.Properties.Items.Add(item);

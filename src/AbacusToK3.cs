@@ -1276,3 +1276,21 @@ public class DocumentComType
         }
     }
 }
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.17929")]
+[System.SerializableAttribute()]
+public class PaymentTermComType
+{
+}
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.17929")]
+[System.SerializableAttribute()]
+public class NoteDataComType
+{
+}
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.17929")]
+[System.SerializableAttribute()]
+public class PaymentDataComType
+{
+}

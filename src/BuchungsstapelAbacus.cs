@@ -1,4 +1,3 @@
-using K3DBAL;
 
 using System;
 using DevExpress.Xpo;

@@ -1,5 +1,3 @@
-using DevExpress.XtraSplashScreen;
-using K3DBAL;
 using System;
 using System.Runtime.Serialization.Formatters.Binary;
 

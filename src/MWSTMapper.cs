@@ -1,4 +1,3 @@
-using DevExpress.XtraSplashScreen;
 
 using System;
 using System.Runtime.Serialization.Formatters.Binary;

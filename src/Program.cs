@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Windows.Forms;
 
 namespace AbacusSchnittstelle
@@ -13,6 +14,7 @@ namespace AbacusSchnittstelle
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            K3Daten.globaleWerte.Instance().dbConnect = new K3Daten.DBConnect(ConfigurationManager.ConnectionStrings["K3Daten"].ConnectionString);
 
             AbacusSchnittstelle form = new AbacusSchnittstelle();
 
