@@ -86,6 +86,14 @@ namespace AbacusSchnittstelle.Tests
             Dialoge.Waehrend(() => Feld<ComboBox>(auswahl).SelectedItem = wert);
         }
 
+        /// <summary>Schliesst das Hauptfenster und startet das Programm neu.</summary>
+        public AbacusSchnittstelle Neustart()
+        {
+            Form.Dispose();
+            Dialoge.Meldungen.Clear();
+            return Starte();
+        }
+
         public void Dispose()
         {
             Form?.Dispose();
@@ -176,7 +184,7 @@ namespace AbacusSchnittstelle.Tests
             }
         }
 
-        private static IEnumerable<Control> Alle(Control control)
+        public static IEnumerable<Control> Alle(Control control)
         {
             foreach (Control c in control.Controls)
             {
