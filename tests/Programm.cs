@@ -58,6 +58,42 @@ namespace AbacusSchnittstelle.Tests
             using (Stream s = File.Create(Kontenrahmendatei)) new BinaryFormatter().Serialize(s, kontenrahmen);
         }
 
+        /// <summary>
+        /// Einstellungen mit allem, was die Exporte lesen, dann der Start, mit monatWaehlen das Buchungsjahr
+        /// 2026 und der Monat November gewählt
+        /// </summary>
+        public AbacusSchnittstelle StarteEingerichtet(Action<PropertiesForAbacus, CKontenRahmen> anpassen = null, bool monatWaehlen = true)
+        {
+            var einstellungen = new PropertiesForAbacus
+            {
+                BeginnDesGeschaeftsjahres = new DateTime(2026, 1, 1),
+                KurzAusgangsrechnung = "AR", KurzStornoAusgangsrechnung = "SAR", KurzGutschrift = "GU", KurzStornoGutschrift = "SGU",
+                KurzAusgangsrechnungEntwertet = "ARE", KurzGutschriftEntwertet = "GUE",
+                PaymentTypeZahlungen = 1, PaymentCodeZahlungen = "ZE", PaymentTypeVerrechnungen = 2, PaymentCodeVerrechnungen = "VR",
+                PathToLogFile = Path.Combine(Arbeitsordner, "export.log"),
+                PathToZahlungsLogFile = Path.Combine(Arbeitsordner, "zahlungen.log"),
+                PathToAbacusK3ZahlungseingangsLogFile = Path.Combine(Arbeitsordner, "zahlungseingang.log"),
+                RegelFuerFehlendeDebitorenNummer = PropertiesForAbacus.fehlendeDebitorenNummer.StandardNummerVerwenden
+            };
+            var kontenrahmen = new CKontenRahmen { MWSTKonto = 2200, Bankkonto = "1020", KassenKontoBar = "1000" };
+            kontenrahmen.MWSTKontoMapper.Add(new MWSTKontenMapper { MWSTSatz = "8.1", MWSTCode = "11", Erlöskonto = "3200" });
+            kontenrahmen.MWSTKontoMapper.Add(new MWSTKontenMapper { MWSTSatz = "2.6", MWSTCode = "12", Erlöskonto = "3210" });
+            kontenrahmen.MWSTErloesKontenMapper.Add(new MWSTMapper { MWSTSatz = "8.1", Erloeskonto = "3200" });
+            kontenrahmen.MWSTErloesKontenMapper.Add(new MWSTMapper { MWSTSatz = "2.6", Erloeskonto = "3210" });
+            anpassen?.Invoke(einstellungen, kontenrahmen);
+            SchreibeEinstellungen(einstellungen, kontenrahmen);
+            Starte();
+            if (monatWaehlen)
+            {
+                Waehle("cboBuchungsJahre", "2026");
+                Waehle("cboBuchungsMonat", "November");
+            }
+            return Form;
+        }
+
+        /// <summary>Der Inhalt der zuletzt im Dateidialog gewählten Datei.</summary>
+        public string LetzteDatei => File.ReadAllText(Dialoge.Dateien.Last());
+
         /// <summary>Erzeugt das Hauptfenster und zeigt es.</summary>
         public AbacusSchnittstelle Starte()
         {
@@ -132,6 +168,7 @@ namespace AbacusSchnittstelle.Tests
         private readonly string ordner;
         private readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
 
+        private readonly HashSet<Form> beantwortet = new HashSet<Form>();
         public readonly List<string> Meldungen = new List<string>();
         public readonly List<string> Dateien = new List<string>();
         public string Antwort = "Yes";
@@ -159,28 +196,33 @@ namespace AbacusSchnittstelle.Tests
 
         private void Beantworten()
         {
-            foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+            // Nur das oberste Fenster, und jedes nur einmal. Die Antwort läuft nach dem Takt, denn sie
+            // kann ein weiteres Fenster öffnen (Datei überschreiben?), das erst die nächsten Takte beantworten.
+            var form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+            if (form != null && beantwortet.Add(form)) form.BeginInvoke((Action)(() => Beantworten(form)));
+        }
+
+        private void Beantworten(Form form)
+        {
+            var steuerelemente = Alle(form).ToList();
+            string art = form.GetType().Name;
+            if (art == "MessageBoxForm")
             {
-                var steuerelemente = Alle(form).ToList();
-                string art = form.GetType().Name;
-                if (art == "MessageBoxForm")
-                {
-                    Meldungen.Add((string)form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form));
-                    var knoepfe = steuerelemente.OfType<Button>().ToList();
-                    (knoepfe.FirstOrDefault(b => b.Text == Antwort) ?? knoepfe.First()).PerformClick();
-                }
-                else if (art == "DialogForm")
-                {
-                    var name = steuerelemente.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
-                    name.Text = Oeffnen ?? Path.Combine(ordner, name.Text);
-                    Dateien.Add(name.Text);
-                    steuerelemente.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
-                }
-                else
-                {
-                    Fenster?.Invoke(form);
-                    form.Close();
-                }
+                Meldungen.Add((string)form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form));
+                var knoepfe = steuerelemente.OfType<Button>().ToList();
+                (knoepfe.FirstOrDefault(b => b.Text == Antwort) ?? knoepfe.First()).PerformClick();
+            }
+            else if (art == "DialogForm")
+            {
+                var name = steuerelemente.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
+                name.Text = Oeffnen ?? Path.Combine(ordner, name.Text);
+                Dateien.Add(name.Text);
+                steuerelemente.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
+            }
+            else
+            {
+                Fenster?.Invoke(form);
+                form.Close();
             }
         }
 
