@@ -141,7 +141,7 @@ namespace AbacusSchnittstelle.Tests
                 Assert.Matches(@"AbacusExport2026November\d{8}_\d{4}ReExport\.xml$", p.Dialoge.Dateien.Last());
                 Assert.Equal(erzeugt, Dokumente(Xml(p)));
                 Assert.Equal("1", (string)p.Buchung(1).Attribute("BuchhaltungsstapelNummer"));
-                Assert.Single(File.ReadAllLines(Path.Combine(p.Arbeitsordner, "export.log")).Where(l => l.StartsWith("10001;5001;")));
+                Assert.Single(File.ReadAllLines(Path.Combine(p.Arbeitsordner, "export.log")), l => l.StartsWith("10001;5001;"));
             });
         }
     }

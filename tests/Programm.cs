@@ -173,6 +173,7 @@ namespace AbacusSchnittstelle.Tests
         public readonly List<string> Dateien = new List<string>();
         public string Antwort = "Yes";
         public string Oeffnen;
+        public bool DateiAbbrechen;
         public Action<Form> Fenster;
 
         public Dialoge(string ordner)
@@ -211,6 +212,10 @@ namespace AbacusSchnittstelle.Tests
                 Meldungen.Add((string)form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form));
                 var knoepfe = steuerelemente.OfType<Button>().ToList();
                 (knoepfe.FirstOrDefault(b => b.Text == Antwort) ?? knoepfe.First()).PerformClick();
+            }
+            else if (art == "DialogForm" && DateiAbbrechen)
+            {
+                steuerelemente.OfType<Button>().First(b => b.Text == "Cancel").PerformClick();
             }
             else if (art == "DialogForm")
             {
