@@ -91,16 +91,7 @@ namespace AbacusSchnittstelle
 
         private void btnBuchungsstapelProbe_Click(object sender, EventArgs e)
         {
-            if (!(datev & Kontorahmen))
-            {
-                MessageBox.Show(TLS_Grundlagendaten);
-                return;
-            }
-
-            aktuellerMonat = false;
-            createBuchungsstapel(false, false);
-            btnBuchungsstapelProbeSpeichern_Click(this, EventArgs.Empty);
-            MessageBox.Show(TLS_Beendet);
+            exportiereBuchungsstapel(false, false, false);
         }
 
         /// <summary>
@@ -108,49 +99,29 @@ namespace AbacusSchnittstelle
         /// </summary>
         private void simpleButton3_Click(object sender, EventArgs e)
         {
-            if (!(datev & Kontorahmen))
-            {
-                MessageBox.Show(TLS_Grundlagendaten);
-                return;
-            }
-
-            aktuellerMonat = true;
-            createBuchungsstapel(false, false);
-            aktuellerMonat = false;
-            btnBuchungsstapelProbeSpeichern_Click(this, EventArgs.Empty);
-            MessageBox.Show(TLS_Beendet);
+            exportiereBuchungsstapel(true, false, false);
         }
 
         private void btnAktuelleDatenAbholen_Click(object sender, EventArgs e)
         {
-            if (!(datev & Kontorahmen))
-            {
-                MessageBox.Show(TLS_Grundlagendaten);
-                return;
-            }
-
-            aktuellerMonat = true;
-            createBuchungsstapel(true, false);
-            aktuellerMonat = false;
-            simpleButton2_Click(this, EventArgs.Empty);
-            MessageBox.Show(TLS_Beendet);
+            exportiereBuchungsstapel(true, true, false);
         }
 
         private void btnKontoAbgleichProbe_Click(object sender, EventArgs e)
         {
-            if (!(datev & Kontorahmen))
-            {
-                MessageBox.Show(TLS_Grundlagendaten);
-                return;
-            }
-
-            aktuellerMonat = false;
-            createBuchungsstapel(false, true);
-            btnBuchungsstapelProbeSpeichern_Click(this, EventArgs.Empty);
-            MessageBox.Show(TLS_Beendet);
+            exportiereBuchungsstapel(false, false, true);
         }
 
         private void btnKontoAbgleich_Click(object sender, EventArgs e)
+        {
+            exportiereBuchungsstapel(false, true, true);
+        }
+
+        /// <summary>
+        /// Erzeugt den Buchungsstapel für den gewählten oder mit aktuellerMonat den laufenden Monat und
+        /// speichert ihn, mit Entwertung endgültig, sonst als Probe
+        /// </summary>
+        private void exportiereBuchungsstapel(bool aktuellerMonat, bool mitEntwertung, bool nurKontodaten)
         {
             if (!(datev & Kontorahmen))
             {
@@ -158,9 +129,13 @@ namespace AbacusSchnittstelle
                 return;
             }
 
-            aktuellerMonat = false;
-            createBuchungsstapel(true, true);
-            simpleButton2_Click(this, EventArgs.Empty);
+            this.aktuellerMonat = aktuellerMonat;
+            createBuchungsstapel(mitEntwertung, nurKontodaten);
+            this.aktuellerMonat = false;
+            if (mitEntwertung)
+                simpleButton2_Click(this, EventArgs.Empty);
+            else
+                btnBuchungsstapelProbeSpeichern_Click(this, EventArgs.Empty);
             MessageBox.Show(TLS_Beendet);
         }
 
