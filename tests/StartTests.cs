@@ -15,6 +15,8 @@ namespace AbacusSchnittstelle.Tests
                 string text = p.Feld<Label>("labelControl1").Text;
                 Assert.Matches(@"erster Tag:\s+01\.11\.2026\s+letzter Tag:\s*30\.11\.2026\s+unverarbeitete Buchungen: 5", text);
                 Assert.True(p.Form.Visible);
+                Assert.Empty(p.Feld<ComboBox>("cboStapelAuswählen1").Items);
+                Assert.False(p.Feld<ComboBox>("cboStapelAuswählen1").Enabled);
             });
         }
     }
