@@ -35,6 +35,7 @@ namespace AbacusSchnittstelle.Tests
                 Assert.Equal("true", (string)p.Buchung(5).Attribute("isProcessedCashTermine"));
                 Assert.EndsWith("|2026-12-03;340.50;True;01-12345-6;Restzahlung;AbacusToK3 " + Environment.UserName, (string)p.Buchung(5).Attribute("paymentAmountStatus"));
                 Assert.Equal(new[] { "50.00;5001;teil", "324.30;5003;komplett", "340.50;5004;rest", "" }, File.ReadAllLines(Path.Combine(p.Arbeitsordner, "zahlungseingang.log")));
+                Assert.Equal(Path.Combine(Programm.Ordner, "documents"), p.Dialoge.Verzeichnisse.Single());
             });
         }
 

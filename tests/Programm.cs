@@ -171,6 +171,7 @@ namespace AbacusSchnittstelle.Tests
         private readonly HashSet<Form> beantwortet = new HashSet<Form>();
         public readonly List<string> Meldungen = new List<string>();
         public readonly List<string> Dateien = new List<string>();
+        public readonly List<string> Verzeichnisse = new List<string>();
         public string Antwort = "Yes";
         public string Oeffnen;
         public bool DateiAbbrechen;
@@ -220,6 +221,8 @@ namespace AbacusSchnittstelle.Tests
             else if (art == "DialogForm")
             {
                 var name = steuerelemente.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
+                var ordnerAuswahl = steuerelemente.Single(c => c.GetType().Name == "DirComboBox");
+                Verzeichnisse.Add((string)ordnerAuswahl.GetType().GetProperty("CurrentFolder").GetValue(ordnerAuswahl));
                 name.Text = Oeffnen ?? Path.Combine(ordner, name.Text);
                 Dateien.Add(name.Text);
                 steuerelemente.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
