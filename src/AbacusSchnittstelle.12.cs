@@ -158,6 +158,8 @@ namespace AbacusSchnittstelle
         /// </summary>
         private void speichereBuchungsstapel(string HeadLine, bool kopieInAbacusOrdner)
         {
+            // A copy goes into the application's abacus folder before the dialog, so it exists
+            // even when the user later picks another location.
             if (kopieInAbacusOrdner)
             {
                 using (TextWriter w = new StreamWriter(Path.Combine(streamHelper.AssemblyDirectory, Path.Combine("abacus", HeadLine)), false, Encoding.UTF8))
@@ -174,6 +176,8 @@ namespace AbacusSchnittstelle
                 MessageBox.Show(TLS_Funktionabbrechen);
             }
 
+            // The file is written in UTF-8 without the quote cleanup used for the serialized
+            // exports.
             using (TextWriter w = new StreamWriter(dlgSpeichern1.FileName, false, Encoding.UTF8))
             {
                 w.WriteLine(allBookingInformation.totalOutput());

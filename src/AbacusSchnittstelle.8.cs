@@ -527,28 +527,7 @@ namespace AbacusSchnittstelle
             try
             {
                 String HeadLine = "AbacusExport Stapel" + StapelID.ToString() + " - " + TimeStamp + "ReExport" + ".xml";
-                // A copy goes into the application's abacus folder before the dialog, so it exists
-                // even when the user later picks another location.
-                String fileName = Path.Combine(streamHelper.AssemblyDirectory, Path.Combine("abacus", HeadLine));
-                using (TextWriter w = new StreamWriter(fileName, false, Encoding.UTF8))
-                {
-                    w.WriteLine(allBookingInformation.totalOutput());
-                }
-
-                SaveFileDialog dlgSpeichern1 = new SaveFileDialog();
-                dlgSpeichern1.Filter = "abacus xml (*.xml|*.xml";
-                dlgSpeichern1.FileName = HeadLine;
-                while (dlgSpeichern1.ShowDialog() == DialogResult.Cancel)
-                {
-                    MessageBox.Show(TLS_Funktionabbrechen);
-                }
-
-                // The file is written in UTF-8 without the quote cleanup used for the serialized
-                // exports.
-                using (TextWriter w = new StreamWriter(dlgSpeichern1.FileName, false, Encoding.UTF8))
-                {
-                    w.WriteLine(allBookingInformation.totalOutput());
-                }
+                speichereBuchungsstapel(HeadLine, true);
             }
             catch
             { }
