@@ -211,12 +211,17 @@ namespace AbacusSchnittstelle
         {
             lfdNummer = 1;
             this.createBuchungsstapelXSDSchema(true, false);
-            string fileName = speichereContainer(getDateiname("AbacusExport"));
-            foreach (AbaConnectContainerTaskTransaction trans in container.Task.Transaction)
+            try
             {
-                writeF(trans.Document.CustomerNumber.ToString() + ";" + trans.Document.Number.ToString() + ";" + trans.Document.AccountReceivableDate.ToShortDateString() + ";" +
-                    trans.Document.Amount.ToString() + ";" + DateTime.Now.ToString() + ";File:" + fileName);
+                string fileName = speichereContainer(getDateiname("AbacusExport"));
+                foreach (AbaConnectContainerTaskTransaction trans in container.Task.Transaction)
+                {
+                    writeF(trans.Document.CustomerNumber.ToString() + ";" + trans.Document.Number.ToString() + ";" + trans.Document.AccountReceivableDate.ToShortDateString() + ";" +
+                        trans.Document.Amount.ToString() + ";" + DateTime.Now.ToString() + ";File:" + fileName);
+                }
             }
+            catch
+            { }
         }
 
         private void btnKassenUndBankabgleichProbe2013_Click(object sender, EventArgs e)

@@ -61,6 +61,18 @@ namespace AbacusSchnittstelle.Tests
         }
 
         [Fact]
+        public void Buchungsstapel_ohne_Logdatei_schreibt_und_stempelt()
+        {
+            Programm.Ausfuehren(p =>
+            {
+                p.StarteEingerichtet((e, k) => e.PathToLogFile = null);
+                p.Klicke("btnDatenAbholen2013");
+                Assert.Equal(5, Xml(p).Descendants("Document").Count());
+                Assert.Equal("true", (string)p.Buchung(5).Attribute("inBuchhaltungUebertragen"));
+            });
+        }
+
+        [Fact]
         public void Bank_und_Kassenabgleich_schreibt_die_Zahlungen_des_Monats()
         {
             Programm.Ausfuehren(p =>
