@@ -247,6 +247,7 @@ namespace AbacusSchnittstelle
             SaveFileDialog dlgSpeichern1 = new SaveFileDialog();
             dlgSpeichern1.Filter = "abacus xml (*.xml|*.xml";
             dlgSpeichern1.FileName = HeadLine;
+            // Cancel does not end the function; the dialog comes back until a file is chosen.
             while (dlgSpeichern1.ShowDialog() == DialogResult.Cancel)
             {
                 MessageBox.Show(TLS_Funktionabbrechen);
@@ -258,7 +259,11 @@ namespace AbacusSchnittstelle
                 serializer.Serialize(outputStream, container);
             }
 
+            // The serializer escapes values that carry single quotes inside double-quoted
+            // attributes; this turns "' and '" into a plain ' so those attributes end up
+            // single-quoted.
             string xmlString = File.ReadAllText(dlgSpeichern1.FileName);
+            Console.WriteLine(xmlString);
             File.WriteAllText(dlgSpeichern1.FileName, xmlString.Replace("\"'", "'").Replace("'\"", "'"));
             return dlgSpeichern1.FileName;
         }

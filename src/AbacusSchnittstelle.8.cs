@@ -210,35 +210,7 @@ namespace AbacusSchnittstelle
             {
                 String HeadLine = "AbacusExportGutschriftsverrechnungProbe" + cboBuchungsJahre.SelectedItem.ToString() + cboBuchungsMonat.SelectedItem.ToString() + TimeStamp + ".xml";
 
-                SaveFileDialog dlgSpeichern1 = new SaveFileDialog();
-                dlgSpeichern1.Filter = "abacus xml (*.xml|*.xml";
-                dlgSpeichern1.FileName = HeadLine;
-                // Cancel does not end the function; the dialog comes back until a file is chosen.
-                while (dlgSpeichern1.ShowDialog() == DialogResult.Cancel)
-                {
-                    MessageBox.Show(TLS_Funktionabbrechen);
-                }
-
-                XmlSerializer serializer = new XmlSerializer(typeof(AbaConnectContainer));
-                using (StreamWriter outputStream = new StreamWriter(dlgSpeichern1.FileName))
-                {
-                    serializer.Serialize(outputStream, container);
-                }
-
-                using (StreamReader r = new StreamReader(dlgSpeichern1.FileName))
-                {
-                    string xmlString = r.ReadToEnd();
-                    r.Close();
-                    r.Dispose();
-
-                    // The serializer escapes values that carry single quotes inside double-quoted
-                    // attributes; this turns "' and '" into a plain ' so those attributes end up
-                    // single-quoted.
-                    string newXmlString = xmlString.Replace("\"'", "'").Replace("'\"", "'");
-                    Console.WriteLine(xmlString);
-
-                    System.IO.File.WriteAllText(dlgSpeichern1.FileName, newXmlString);
-                }
+                speichereContainer(HeadLine);
             }
             catch
             { }
@@ -258,31 +230,7 @@ namespace AbacusSchnittstelle
             {
                 String HeadLine = "AbacusExportEingangZahlungenProbe" + cboBuchungsJahre.SelectedItem.ToString() + cboBuchungsMonat.SelectedItem.ToString() + TimeStamp + ".xml";
 
-                SaveFileDialog dlgSpeichern1 = new SaveFileDialog();
-                dlgSpeichern1.Filter = "abacus xml (*.xml|*.xml";
-                dlgSpeichern1.FileName = HeadLine;
-                while (dlgSpeichern1.ShowDialog() == DialogResult.Cancel)
-                {
-                    MessageBox.Show(TLS_Funktionabbrechen);
-                }
-
-                XmlSerializer serializer = new XmlSerializer(typeof(AbaConnectContainer));
-                using (StreamWriter outputStream = new StreamWriter(dlgSpeichern1.FileName))
-                {
-                    serializer.Serialize(outputStream, container);
-                }
-
-                using (StreamReader r = new StreamReader(dlgSpeichern1.FileName))
-                {
-                    string xmlString = r.ReadToEnd();
-                    r.Close();
-                    r.Dispose();
-
-                    string newXmlString = xmlString.Replace("\"'", "'").Replace("'\"", "'");
-                    Console.WriteLine(xmlString);
-
-                    System.IO.File.WriteAllText(dlgSpeichern1.FileName, newXmlString);
-                }
+                speichereContainer(HeadLine);
             }
             catch
             { }
@@ -306,37 +254,13 @@ namespace AbacusSchnittstelle
             {
                 String HeadLine = "AbacusExportEingangZahlungen" + cboBuchungsJahre.SelectedItem.ToString() + cboBuchungsMonat.SelectedItem.ToString() + TimeStamp + ".xml";
 
-                SaveFileDialog dlgSpeichern1 = new SaveFileDialog();
-                dlgSpeichern1.Filter = "abacus xml (*.xml|*.xml";
-                dlgSpeichern1.FileName = HeadLine;
-                while (dlgSpeichern1.ShowDialog() == DialogResult.Cancel)
-                {
-                    MessageBox.Show(TLS_Funktionabbrechen);
-                }
-
-                XmlSerializer serializer = new XmlSerializer(typeof(AbaConnectContainer));
-                using (StreamWriter outputStream = new StreamWriter(dlgSpeichern1.FileName))
-                {
-                    serializer.Serialize(outputStream, container);
-                }
-
-                using (StreamReader r = new StreamReader(dlgSpeichern1.FileName))
-                {
-                    string xmlString = r.ReadToEnd();
-                    r.Close();
-                    r.Dispose();
-
-                    string newXmlString = xmlString.Replace("\"'", "'").Replace("'\"", "'");
-                    Console.WriteLine(xmlString);
-
-                    System.IO.File.WriteAllText(dlgSpeichern1.FileName, newXmlString);
-                }
+                String fileName = speichereContainer(HeadLine);
                 // One log line per exported transaction, including the chosen file name, so each
                 // booking can be traced to its file.
                 foreach (AbaConnectContainerTaskTransaction trans in container.Task.Transaction)
                 {
                     string csvLine = trans.Payment.CustomerNumber.ToString() + ";" + trans.Payment.DocumentNumber.ToString() + ";" + trans.Payment.PaymentDate.ToShortDateString() + ";" +
-                        trans.Payment.KeyAmount.ToString() + ";" + DateTime.Now.ToString() + ";File:" + dlgSpeichern1.FileName;
+                        trans.Payment.KeyAmount.ToString() + ";" + DateTime.Now.ToString() + ";File:" + fileName;
                     writeFZahlungen(csvLine);
                 }
             }
@@ -358,35 +282,11 @@ namespace AbacusSchnittstelle
             {
                 String HeadLine = "AbacusExportGutschriftsverrechnung" + cboBuchungsJahre.SelectedItem.ToString() + cboBuchungsMonat.SelectedItem.ToString() + TimeStamp + ".xml";
 
-                SaveFileDialog dlgSpeichern1 = new SaveFileDialog();
-                dlgSpeichern1.Filter = "abacus xml (*.xml|*.xml";
-                dlgSpeichern1.FileName = HeadLine;
-                while (dlgSpeichern1.ShowDialog() == DialogResult.Cancel)
-                {
-                    MessageBox.Show(TLS_Funktionabbrechen);
-                }
-
-                XmlSerializer serializer = new XmlSerializer(typeof(AbaConnectContainer));
-                using (StreamWriter outputStream = new StreamWriter(dlgSpeichern1.FileName))
-                {
-                    serializer.Serialize(outputStream, container);
-                }
-
-                using (StreamReader r = new StreamReader(dlgSpeichern1.FileName))
-                {
-                    string xmlString = r.ReadToEnd();
-                    r.Close();
-                    r.Dispose();
-
-                    string newXmlString = xmlString.Replace("\"'", "'").Replace("'\"", "'");
-                    Console.WriteLine(xmlString);
-
-                    System.IO.File.WriteAllText(dlgSpeichern1.FileName, newXmlString);
-                }
+                String fileName = speichereContainer(HeadLine);
                 foreach (AbaConnectContainerTaskTransaction trans in container.Task.Transaction)
                 {
                     string csvLine = trans.Payment.CustomerNumber.ToString() + ";" + trans.Payment.DocumentNumber.ToString() + ";" + trans.Payment.PaymentDate.ToShortDateString() + ";" +
-                        trans.Payment.KeyAmount.ToString() + ";" + DateTime.Now.ToString() + ";File:" + dlgSpeichern1.FileName;
+                        trans.Payment.KeyAmount.ToString() + ";" + DateTime.Now.ToString() + ";File:" + fileName;
                     writeFZahlungen(csvLine);
                 }
             }
@@ -481,31 +381,7 @@ namespace AbacusSchnittstelle
             {
                 String HeadLine = "AbacusExport" + cboBuchungsJahre.SelectedItem.ToString() + cboBuchungsMonat.SelectedItem.ToString() + TimeStamp + "ReExport" + ".xml";
 
-                SaveFileDialog dlgSpeichern1 = new SaveFileDialog();
-                dlgSpeichern1.Filter = "abacus xml (*.xml|*.xml";
-                dlgSpeichern1.FileName = HeadLine;
-                while (dlgSpeichern1.ShowDialog() == DialogResult.Cancel)
-                {
-                    MessageBox.Show(TLS_Funktionabbrechen);
-                }
-
-                XmlSerializer serializer = new XmlSerializer(typeof(AbaConnectContainer));
-                using (StreamWriter outputStream = new StreamWriter(dlgSpeichern1.FileName))
-                {
-                    serializer.Serialize(outputStream, container);
-                }
-
-                using (StreamReader r = new StreamReader(dlgSpeichern1.FileName))
-                {
-                    string xmlString = r.ReadToEnd();
-                    r.Close();
-                    r.Dispose();
-
-                    string newXmlString = xmlString.Replace("\"'", "'").Replace("'\"", "'");
-                    Console.WriteLine(xmlString);
-
-                    System.IO.File.WriteAllText(dlgSpeichern1.FileName, newXmlString);
-                }
+                speichereContainer(HeadLine);
             }
             catch
             { }
