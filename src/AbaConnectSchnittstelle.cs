@@ -21,11 +21,7 @@ namespace AbacusSchnittstelle
         private string _Buchungstext;
         private string _Belegnummernkreis;
         private DateTime _Buchungsdatum;
-        /// <summary>
-        /// Static: every instance shares one Belegdatum, so setting it on one record changes the
-        /// VALUTA column of all records written afterwards.
-        /// </summary>
-        private static DateTime _Belegdatum;
+        private DateTime _Belegdatum;
 
         public DateTime Belegdatum
         {
@@ -122,9 +118,9 @@ namespace AbacusSchnittstelle
 
         /// <summary>
         /// Builds one semicolon-separated line: debit account, credit account, booking date,
-        /// document date, amount, "Belegnummernkreis - Buchungstext", document number and a
-        /// trailing empty field. Dates and the amount use the current culture, so under a German
-        /// culture 12.5 is written as "12,5".
+        /// document date, amount, "Belegnummernkreis - Buchungstext", document number, tax key,
+        /// currency and an empty foreign-currency amount, one field per header column. Dates and
+        /// the amount use the current culture, so under a German culture 12.5 is written as "12,5".
         /// </summary>
         public string getDatensatz()
         {
@@ -135,7 +131,7 @@ namespace AbacusSchnittstelle
             ret += SollkontoString + sep + HabenKontoString + sep + Buchungsdatum.ToShortDateString() + sep + 
                 Belegdatum.ToShortDateString() + sep 
                 + Buchungsbetrag.ToString() + sep + Belegnummernkreis + " - " + Buchungstext + sep
-                + Belegnummer + sep + String.Empty;
+                + Belegnummer + sep + Steuerschlüssel + sep + Währung + sep + String.Empty;
             return ret;
         }
         /// <summary>

@@ -145,7 +145,7 @@ namespace AbacusSchnittstelle
             FileInfo exists = new FileInfo(file);
             if (exists.Exists)
             {
-                using (Stream stream = File.Open(file, FileMode.Open))
+                using (Stream stream = File.Open(file, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     bformatter = new BinaryFormatter();
 

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
-using System.Security;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml.Serialization;
@@ -350,13 +349,13 @@ namespace AbacusSchnittstelle
 
         /// <summary>
         /// Text für den Buchungsstapel: bei Kursen und Tarifen nur die erste Zeile, bei Namen Zeilenumbrüche
-        /// als Leerzeichen; Zeichen mit Bedeutung in XML maskiert
+        /// als Leerzeichen; für XML maskiert wird er beim Schreiben
         /// </summary>
         private string getFormatedString(string text, bool isTarif)
         {
             if (string.IsNullOrEmpty(text)) return string.Empty;
             text = isTarif ? text.Split('\r', '\n')[0] : text.Replace("\r\n", " ").Replace("\n", " ");
-            return SecurityElement.Escape(text.Trim());
+            return text.Trim();
         }
 
         private DateTime FirstDateOfTheMonth(DateTime datum)

@@ -87,15 +87,11 @@ namespace AbacusSchnittstelle
                                 }
 
                                 cT.Save();
-                                try
-                                {
-                                    // The cast assumes the record's session is a UnitOfWork; if it
-                                    // is not, or the commit throws, the exception is swallowed and
-                                    // the booking line stays in the export anyway.
-                                    UnitOfWork unitOfWork = (UnitOfWork)cT.Session;
+                                // A plain session writes on Save; a UnitOfWork writes on commit,
+                                // and a failing commit ends the export rather than leaving the
+                                // exported payment unmarked.
+                                if (cT.Session is UnitOfWork unitOfWork)
                                     unitOfWork.CommitChanges();
-                                }
-                                catch { }
                             }
                         }
 

@@ -214,9 +214,9 @@ MessageBoxButtons.YesNo) == DialogResult.Yes) setInvoiceDateSameAsCentralDate = 
                         }
                         // An entry passes when it is not yet transferred, processedSpecialESR is
                         // set, and either docID is above 1 or docID is 0 and the entry is
-                        // cancelled. Any entry belonging to the batch being rebuilt (StapelID)
-                        // passes regardless.
-                        if (!(cashtermin.inBuchhaltungUebertragen || !cashtermin.processedSpecialESR || (cashtermin.docID <= 1&& (!cashtermin.entwertet||cashtermin.docID!=0))) || cashtermin.BuchhaltungsstapelNummer == StapelID)
+                        // cancelled. When a batch is rebuilt (StapelID above 0), any entry
+                        // belonging to it passes regardless.
+                        if (!(cashtermin.inBuchhaltungUebertragen || !cashtermin.processedSpecialESR || (cashtermin.docID <= 1&& (!cashtermin.entwertet||cashtermin.docID!=0))) || (StapelID > 0 && cashtermin.BuchhaltungsstapelNummer == StapelID))
                         {
                             // dtUST is shared across entries and cleared per entry so tax rows do
                             // not carry over.
@@ -298,7 +298,7 @@ MessageBoxButtons.YesNo) == DialogResult.Yes) setInvoiceDateSameAsCentralDate = 
                                 {
                                     foreach (K3Daten.tblCashTermine cTGroup in cashTermine)
                                     {
-                                        if (cTGroup.GroupForGutschrift == cashtermin.GroupForGutschrift)
+                                        if (cTGroup.GroupForGutschrift == cashtermin.GroupForGutschrift && !processedCash.ContainsKey(cTGroup.AutoIDCashTermin))
                                         {
                                             processedCash.Add(cTGroup.AutoIDCashTermin, cTGroup);
                                             System.Data.DataTable dt = Helpers.getdtUmsatzsteuerFromString(cTGroup.UmsatzsteuerDetailBetraege);
@@ -341,7 +341,7 @@ MessageBoxButtons.YesNo) == DialogResult.Yes) setInvoiceDateSameAsCentralDate = 
                                 {
                                     foreach (K3Daten.tblCashTermine cTGroup in cashTermine)
                                     {
-                                        if (cTGroup.GroupForGutschrift == cashtermin.GroupForGutschrift)
+                                        if (cTGroup.GroupForGutschrift == cashtermin.GroupForGutschrift && !processedCash.ContainsKey(cTGroup.AutoIDCashTermin))
                                         {
                                             processedCash.Add(cTGroup.AutoIDCashTermin, cTGroup);
                                             System.Data.DataTable dt = Helpers.getdtUmsatzsteuerFromString(cTGroup.UmsatzsteuerDetailBetraege);
@@ -784,7 +784,7 @@ MessageBoxButtons.YesNo) == DialogResult.Yes) setInvoiceDateSameAsCentralDate = 
                                     foreach (K3Daten.Data.cashTermineWrapper cTGroup in dataList)
                                     {
                                         var ct = cTGroup.Datensatz;
-                                        if (ct.GroupForSummaryInt == cT.GroupForSummaryInt)
+                                        if (ct.GroupForGutschrift == cT.GroupForGutschrift && !processedCashKassenbuch.ContainsKey(ct.AutoIDCashTermin))
                                         {
                                             processedCashKassenbuch.Add(ct.AutoIDCashTermin, ct);
                                             System.Data.DataTable dt = Helpers.getdtUmsatzsteuerFromString(ct.UmsatzsteuerDetailBetraege);

@@ -571,9 +571,8 @@ namespace AbacusSchnittstelle
                     }
 
 
-                    // TaskCount must equal the number of transactions in the array set on the
-                    // task.
-                    container.TaskCount = buchungen.Count;
+                    // TaskCount counts the tasks: the single task carries all transactions.
+                    container.TaskCount = 1;
 
                     var task = new AbaConnectContainerTask();
                     var param = new AbaConnectContainerTaskParameter();

@@ -530,8 +530,8 @@ namespace AbacusSchnittstelle
 
 
 					}
-					// TaskCount must equal the number of transactions placed in the task.
-					container.TaskCount = transactionItems.Count;
+					// TaskCount counts the tasks: the single task carries all transactions.
+					container.TaskCount = 1;
 					AbaConnectContainerTask tasks = new AbaConnectContainerTask();
 					AbaConnectContainerTaskParameter paramater = new AbaConnectContainerTaskParameter();
 					paramater.Application = PropertiesClass.AbacusApplication;

@@ -526,9 +526,8 @@ namespace AbacusSchnittstelle
                                 }
                             }
                         }
-                        // TaskCount is set to the number of transactions, not the number of tasks,
-                        // because the single task carries them all.
-                        container.TaskCount = transactionen.Count;
+                        // TaskCount counts the tasks: the single task carries all transactions.
+                        container.TaskCount = 1;
                         AbaConnectContainerTask task = new AbaConnectContainerTask();
                         AbaConnectContainerTaskParameter parameter = new AbaConnectContainerTaskParameter();
                         parameter.Application = PropertiesClass.AbacusApplication;

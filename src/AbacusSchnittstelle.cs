@@ -358,7 +358,7 @@ namespace AbacusSchnittstelle
             FileInfo fileInfo = new FileInfo(this.file);
             if (fileInfo.Exists)
             {
-                using (var stream = File.Open(this.file, FileMode.Open))
+                using (var stream = File.Open(this.file, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
                 this.bformatter = new BinaryFormatter();
                 // The settings object is restored from the binary file as-is. If the stored type
@@ -382,7 +382,7 @@ namespace AbacusSchnittstelle
             fileInfo = new FileInfo(fileKontenrahmen);
             if (fileInfo.Exists)
             {
-                using (var stream = File.Open(this.fileKontenrahmen, FileMode.Open))
+                using (var stream = File.Open(this.fileKontenrahmen, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     this.bformatter = new BinaryFormatter();
                     this.Kontenrahmen = (CKontenRahmen)this.bformatter.Deserialize(stream);

@@ -1,5 +1,6 @@
 
 using System;
+using System.Security;
 using DevExpress.Xpo;
 
 namespace AbacusSchnittstelle
@@ -76,8 +77,11 @@ namespace AbacusSchnittstelle
         public string BookingLevel1 { get => "<BookingLevel1>" + _BookingLevel1 + "</BookingLevel1>"; set => _BookingLevel1 = value; }
         public string BookingLevel2 { get => "<BookingLevel2>" + _BookingLevel2 + "</BookingLevel2>"; set => _BookingLevel2 = value; }
         public string BookingLevel3 { get => "<BookingLevel3>" + _BookingLevel3 + "</BookingLevel3>"; set => _BookingLevel3 = value; }
-        public string Text1 { get => "<Text1>" + _Text1 + "</Text1>"; set => _Text1 = value; }
-        public string Text2 { get => "<Text2>" + _Text2 + "</Text2>"; set => _Text2 = value; }
+        /// <summary>
+        /// Texts are masked for XML, so an ampersand or angle bracket in a name or note stays text.
+        /// </summary>
+        public string Text1 { get => "<Text1>" + SecurityElement.Escape(_Text1) + "</Text1>"; set => _Text1 = value; }
+        public string Text2 { get => "<Text2>" + SecurityElement.Escape(_Text2) + "</Text2>"; set => _Text2 = value; }
         public string DocumentNumber { get => "<DocumentNumber>" + _DocumentNumber + "</DocumentNumber>"; set => _DocumentNumber = value; }
         public string SingleCount { get => "<SingleCount>" + _SingleCount + "</SingleCount>"; set => _SingleCount = value; }
         /// <summary>
@@ -88,7 +92,7 @@ namespace AbacusSchnittstelle
         /// <summary>
         /// The stored note lands after an empty Text element, directly inside NoteData.
         /// </summary>
-        public string NoteData { get => "<NoteData mode='Save'>" + Environment.NewLine + "<Text/>" + Environment.NewLine + _NoteData + "</NoteData>"; set => _NoteData = value; }
+        public string NoteData { get => "<NoteData mode='Save'>" + Environment.NewLine + "<Text/>" + Environment.NewLine + SecurityElement.Escape(_NoteData) + "</NoteData>"; set => _NoteData = value; }
 
 
 

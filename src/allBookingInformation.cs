@@ -33,7 +33,7 @@ namespace AbacusSchnittstelle
             FileInfo fi = new FileInfo(@file);
             if (fi.Exists)
             {
-                using (Stream stream = File.Open(@file, FileMode.Open))
+                using (Stream stream = File.Open(@file, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     bformatter = new BinaryFormatter();
                     PropertiesClass = (PropertiesForAbacus)bformatter.Deserialize(stream);
@@ -50,8 +50,7 @@ namespace AbacusSchnittstelle
         }
 
         /// <summary>
-        /// Written as TaskCount, this is the number of stored bookings, even though all of them are
-        /// placed inside a single Task element.
+        /// The number of stored bookings; all of them are placed inside a single Task element.
         /// </summary>
         public static int count { get { return KompletteBuchungen.Count; } }
 
@@ -64,7 +63,8 @@ namespace AbacusSchnittstelle
             string result = string.Empty;
             result += getFirstXMLLine() + Environment.NewLine;
             result += "<AbaConnectContainer>" + Environment.NewLine;
-            result += "<TaskCount>" + count + "</TaskCount>" + Environment.NewLine;
+            // TaskCount counts the Task elements: one, which carries every booking.
+            result += "<TaskCount>1</TaskCount>" + Environment.NewLine;
             result += "<Task>" + Environment.NewLine;
             result += "<Parameter>" + Environment.NewLine;
             result += "<Application>" + PropertiesClass.AbacusApplication + "</Application>" + Environment.NewLine;

@@ -38,8 +38,32 @@ namespace AbacusSchnittstelle.Tests
                     "AR5004 10001 3200 500.00", "AR5004 10001 2200 40.50"
                 }, Zeilen(p.LetzteDatei));
                 Assert.Contains("<Text1>K-2026-11 Yoga Probst, Carla</Text1>", p.LetzteDatei);
+                Assert.Contains("<TaskCount>1</TaskCount>", p.LetzteDatei);
                 Assert.Equal(vorher, File.ReadAllText(p.Datendatei));
             });
+        }
+
+        [Fact]
+        public void Buchungsstapel_nimmt_nur_Rechnungen_mit_ESR_und_jede_Buchung_einmal()
+        {
+            var daten = Programm.Testdaten();
+            var buchungen = daten.Root.Elements("tblCashTermine").ToList();
+            buchungen[0].SetAttributeValue("processedSpecialESR", null);
+            buchungen[2].SetAttributeValue("GroupForGutschrift", "7001");
+            daten.Root.Elements("tblTeilnehmer").ElementAt(1).SetAttributeValue("DisplayName", "Beispiel & Söhne");
+            Programm.Ausfuehren(p =>
+            {
+                p.StarteEingerichtet();
+                p.Klicke("btnBuchungsstapelProbe");
+                Assert.Equal(new[]
+                {
+                    "AR5002 10002 3200 100.00", "AR5002 10002 2200 8.10", "AR5002 10002 3210 100.00", "AR5002 10002 2200 2.60",
+                    "AR5003 10003 3200 300.00", "AR5003 10003 2200 24.30",
+                    "GU7001 3200 10003 50.00", "GU7001 2200 10003 4.05",
+                    "AR5004 10001 3200 500.00", "AR5004 10001 2200 40.50"
+                }, Zeilen(p.LetzteDatei));
+                Assert.Contains(XDocument.Parse(p.LetzteDatei).Descendants("Text1"), t => t.Value == "Jahresabo Fitness V2 Beispiel & Söhne");
+            }, daten);
         }
 
         [Fact]
@@ -97,6 +121,24 @@ namespace AbacusSchnittstelle.Tests
                 p.Klicke("btnKontoAbgleich");
                 Assert.Empty(Zeilen(p.LetzteDatei));
             });
+        }
+
+        [Fact]
+        public void Kontoabgleich_bucht_jede_ausbezahlte_Gutschrift_selbst()
+        {
+            var daten = Programm.Testdaten();
+            var gutschrift = daten.Root.Elements("tblCashTermine").Single(e => (string)e.Attribute("AutoIDCashTermin") == "4");
+            gutschrift.SetAttributeValue("isProcessedCashTermine", "true");
+            gutschrift.SetAttributeValue("paymentAmountStatus", "2026-11-12;20.00;False;01-12345-6;Teilrückzahlung;Kasse");
+            daten.Root.Add(XElement.Parse("<tblCashTermine AutoIDCashTermin='6' Besteller='2' ReferenzTeilnehmerTarif='2' CashBetrag='21.62' UmsatzsteuerDetailBetraege='8.1;21.62;20.00;1.62' "
+                + "IsGutschrift='true' GroupForGutschrift='7002' docID='7' processedSpecialESR='true' isProcessedCashTermine='true' bezahltAm='2026-11-25T00:00:00' dokErstelltAm='2026-11-24T00:00:00' />"));
+            Programm.Ausfuehren(p =>
+            {
+                p.StarteEingerichtet();
+                p.Klicke("btnKontoAbgleich");
+                Assert.Contains("BAA7002 10002 1020 21.62", Zeilen(p.LetzteDatei));
+                Assert.Equal("true", (string)p.Buchung(6).Attribute("inBuchhaltungUebertragenKasse"));
+            }, daten);
         }
 
         [Fact]

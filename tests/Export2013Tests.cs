@@ -29,6 +29,8 @@ namespace AbacusSchnittstelle.Tests
         [Fact]
         public void Dritter_Buchungsstapel_schreibt_die_Dokumente_und_stempelt_sie_erst_endgueltig()
         {
+            var daten = Programm.Testdaten();
+            daten.Root.Elements("tblTeilnehmer").ElementAt(1).SetAttributeValue("DisplayName", "Beispiel & Söhne");
             Programm.Ausfuehren(p =>
             {
                 p.StarteEingerichtet();
@@ -43,6 +45,8 @@ namespace AbacusSchnittstelle.Tests
                     "GU 10003 7001 -54.05 -54.05/3400/200/11",
                     "AR 10001 5004 540.50 540.50/3200/100/11"
                 }, Dokumente(probe));
+                Assert.Equal("1", probe.Element("TaskCount").Value);
+                Assert.Equal("Jahresabo Fitness V2 Beispiel & Söhne", probe.Descendants("Document").ElementAt(1).Element("Text").Value);
                 var erstes = probe.Descendants("Document").First();
                 Assert.Equal("000000100100000000000000018", erstes.Element("PaymentReferenceLine").Value);
                 Assert.Equal("Muster|Anna|Bahnhofstrasse 12|8001|Zürich|CH", string.Join("|", new[] { "Name", "FirstName", "Line2", "ZIP", "City", "Country" }.Select(n => erstes.Element("AddressData").Element(n).Value)));
@@ -57,7 +61,7 @@ namespace AbacusSchnittstelle.Tests
                 Assert.Equal(5, log.Length);
                 Assert.StartsWith("10001;5001;02.11.2026;108.10;", log[0]);
                 Assert.EndsWith(";File:" + p.Dialoge.Dateien.Last(), log[0]);
-            });
+            }, daten);
         }
 
         [Fact]
