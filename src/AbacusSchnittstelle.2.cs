@@ -617,12 +617,12 @@ namespace AbacusSchnittstelle
                 string ust = row["UST"].ToString();
                 // The tax code is found by an exact string match of the row's UST text against the
                 // mapper's MWSTSatz. The text must be formatted exactly like the mapper entries.
-                // If no entry matches, mwst is null.
+                // If no entry matches, mwst is null and the line gets tax code 0.
                 IEnumerable<MWSTKontenMapper> test = Kontenrahmen.MWSTKontoMapper.Where(c => c.MWSTSatz == ust);
 
                 MWSTKontenMapper mwst = test.FirstOrDefault();
                 lineItem.TaxMethod = 2;
-                lineItem.TaxCode = (UInt16)Convert.ToInt32(mwst.MWSTCode);
+                lineItem.TaxCode = (UInt16)Convert.ToInt32(mwst?.MWSTCode);
                 lineItem.TaxIncluded = 2;
                 lineItem.TaxDateValidFrom = cT.dokErstelltAm.Date;
 

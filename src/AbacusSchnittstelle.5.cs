@@ -129,9 +129,8 @@ namespace AbacusSchnittstelle
                     if (dr[2].ToString() == cboBuchungsMonat.SelectedItem.ToString())
                     {
                         d1 = DateTime.Parse(dr[3].ToString() + "." + cboBuchungsJahre.SelectedItem.ToString());
-                        // The February row in Monate evidently carries the 29th, so in a non-leap
-                        // year the end date is forced to the 28th; only d2 gets this correction,
-                        // dateMaxThisYear below still takes column 4.
+                        // The February row in Monate may carry the 29th, so in a non-leap year
+                        // the end date is forced to the 28th; dateMaxThisYear below does the same.
                         if (DateTime.IsLeapYear(Convert.ToInt32(cboBuchungsJahre.SelectedItem.ToString())) == false && (dr[2].ToString().ToLower().Contains("februar")))
                             d2 = DateTime.Parse("28.02." + cboBuchungsJahre.SelectedItem.ToString());
                         else
@@ -147,9 +146,13 @@ namespace AbacusSchnittstelle
                 }
 
                 // This range comes from the same day.month text without a dot in front of the
-                // year, so the values in columns 3 and 4 are expected to end in a dot.
+                // year, so the values in columns 3 and 4 are expected to end in a dot. February of
+                // a non-leap year ends on the 28th, as d2 does.
                 dateMinThisYear = DateTime.Parse(startDatum + Convert.ToInt16(cboBuchungsJahre.SelectedItem.ToString()).ToString());
-                dateMaxThisYear = DateTime.Parse(endeDatum + Convert.ToInt16(cboBuchungsJahre.SelectedItem.ToString()).ToString());
+                if (DateTime.IsLeapYear(Convert.ToInt32(cboBuchungsJahre.SelectedItem.ToString())) == false && cboBuchungsMonat.SelectedItem.ToString().ToLower().Contains("februar"))
+                    dateMaxThisYear = DateTime.Parse("28.02." + cboBuchungsJahre.SelectedItem.ToString());
+                else
+                    dateMaxThisYear = DateTime.Parse(endeDatum + Convert.ToInt16(cboBuchungsJahre.SelectedItem.ToString()).ToString());
             }
 
 
@@ -362,14 +365,12 @@ namespace AbacusSchnittstelle
                                 }
 
                                 // Credit note case: this scans the whole table and not just the
-                                // filtered range, and it calls Add without checking for a key
-                                // already present, so a member seen earlier in the run throws
-                                // ArgumentException.
+                                // filtered range; a member seen earlier in the run is skipped.
                                 if (!processedCash.ContainsKey(temp.AutoIDCashTermin) && temp.GroupForGutschrift > 0 && temp.entwertet == false && temp.ReferenzTeilnehmerTarif.RefIDToTarif.isPersonalabrechnung == false)
                                 {
                                     foreach (tblCashTermine temp1 in alleCash)
                                     {
-                                        if (temp1.GroupForGutschrift == temp.GroupForGutschrift)
+                                        if (temp1.GroupForGutschrift == temp.GroupForGutschrift && !processedCash.ContainsKey(temp1.AutoIDCashTermin))
                                         {
                                             processedCash.Add(temp1.AutoIDCashTermin, temp1);
 
@@ -425,12 +426,12 @@ namespace AbacusSchnittstelle
                                 }
 
                                 // Cancelled credit note case; like the open credit note case it
-                                // uses Add without a presence check.
+                                // skips a member seen earlier in the run.
                                 if (!processedCash.ContainsKey(temp.AutoIDCashTermin) && temp.GroupForGutschrift > 0 && temp.entwertet == true)
                                 {
                                     foreach (tblCashTermine temp1 in alleCash)
                                     {
-                                        if (temp1.GroupForGutschrift == temp.GroupForGutschrift)
+                                        if (temp1.GroupForGutschrift == temp.GroupForGutschrift && !processedCash.ContainsKey(temp1.AutoIDCashTermin))
                                         {
                                             processedCash.Add(temp1.AutoIDCashTermin, temp1);
 
@@ -838,7 +839,7 @@ namespace AbacusSchnittstelle
 
 
                         // Refund path for processed credit notes: collects the tax rows of every
-                        // record in the same summary group from the cash selection.
+                        // record in the same credit-note group from the cash selection, each once.
                         if (cT.inBuchhaltungUebertragenKasse == false && cT.isProcessedCashTermine && cT.IsGutschrift && cT.entwertet == false)
                         {
                             if (!processedCashKassenbuch.ContainsKey(cT.AutoIDCashTermin) && cT.GroupForGutschrift > 0)
@@ -846,11 +847,8 @@ namespace AbacusSchnittstelle
                                 foreach (cashTermineWrapper temp1 in AlleCashZahlungenIQueryableKasseCashEingang)
                                 {
                                     tblCashTermine tempGutschrift = temp1.Datensatz;
-                                    if (tempGutschrift.GroupForSummaryInt == cT.GroupForSummaryInt)
+                                    if (tempGutschrift.GroupForGutschrift == cT.GroupForGutschrift && !processedCashKassenbuch.ContainsKey(tempGutschrift.AutoIDCashTermin))
                                     {
-
-                                        // Add without a presence check throws ArgumentException if
-                                        // a group member was already booked above.
                                         processedCashKassenbuch.Add(tempGutschrift.AutoIDCashTermin, tempGutschrift);
 
                                         DataTable dtUSt = Helpers.getdtUmsatzsteuerFromString(tempGutschrift.UmsatzsteuerDetailBetraege);

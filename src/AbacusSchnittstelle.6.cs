@@ -135,7 +135,11 @@ namespace AbacusSchnittstelle
 				}
 
 				dateMinThisYear = DateTime.Parse(von + Convert.ToInt16(cboBuchungsJahre.SelectedItem.ToString()).ToString());
-				dateMaxThisYear = DateTime.Parse(bis + Convert.ToInt16(cboBuchungsJahre.SelectedItem.ToString()).ToString());
+				// February of a non-leap year ends on the 28th, as d2 does.
+				if (!DateTime.IsLeapYear(Convert.ToInt32(cboBuchungsJahre.SelectedItem.ToString())) && cboBuchungsMonat.SelectedItem.ToString().ToLower().Contains("februar"))
+					dateMaxThisYear = DateTime.Parse("28.02." + cboBuchungsJahre.SelectedItem.ToString());
+				else
+					dateMaxThisYear = DateTime.Parse(bis + Convert.ToInt16(cboBuchungsJahre.SelectedItem.ToString()).ToString());
 
 			}
 
@@ -229,7 +233,7 @@ namespace AbacusSchnittstelle
 								{
 									if (ca.GroupForSummaryInt == cash.GroupForSummaryInt && ca.entwertet == false)
 									{
-										if (!processedCash.ContainsKey(ca.AutoIDCashTermin))
+										if (!processedCashKassenbuch.ContainsKey(ca.AutoIDCashTermin))
 										{
 											processedCashKassenbuch.Add(ca.AutoIDCashTermin, ca);
 											DataTable dtUStTmp = getdtUmsatzsteuerFromString(ca.UmsatzsteuerDetailBetraege);
@@ -276,7 +280,7 @@ namespace AbacusSchnittstelle
 
 										if (ca.GroupForSummaryInt == cash.GroupForSummaryInt && ca.entwertet == false)
 										{
-											if (!processedCash.ContainsKey(ca.AutoIDCashTermin))
+											if (!processedCashKassenbuch.ContainsKey(ca.AutoIDCashTermin))
 											{
 												processedCashKassenbuch.Add(ca.AutoIDCashTermin, ca);
 												DataTable dtUStTmp = getdtUmsatzsteuerFromString(ca.UmsatzsteuerDetailBetraege);
@@ -311,7 +315,7 @@ namespace AbacusSchnittstelle
 									foreach (tblCashTermine ca in tpl)
 									{
 
-										if (ca.GroupForGutschrift == cash.GroupForGutschrift)
+										if (ca.GroupForGutschrift == cash.GroupForGutschrift && !processedCashKassenbuch.ContainsKey(ca.AutoIDCashTermin))
 										{
 											processedCashKassenbuch.Add(ca.AutoIDCashTermin, ca);
 											DataTable dtUStTmp = getdtUmsatzsteuerFromString(ca.UmsatzsteuerDetailBetraege);
@@ -342,7 +346,7 @@ namespace AbacusSchnittstelle
 
 										if (ca.GroupForSummaryInt == cash.GroupForSummaryInt && ca.entwertet == true)
 										{
-											if (!processedCash.ContainsKey(ca.AutoIDCashTermin))
+											if (!processedCashKassenbuch.ContainsKey(ca.AutoIDCashTermin))
 											{
 												processedCashKassenbuch.Add(ca.AutoIDCashTermin, ca);
 												DataTable dtUStTmp = getdtUmsatzsteuerFromString(ca.UmsatzsteuerDetailBetraege);
@@ -374,7 +378,7 @@ namespace AbacusSchnittstelle
 									foreach (tblCashTermine ca in tpl)
 									{
 
-										if (ca.GroupForGutschrift == cash.GroupForGutschrift)
+										if (ca.GroupForGutschrift == cash.GroupForGutschrift && !processedCashKassenbuch.ContainsKey(ca.AutoIDCashTermin))
 										{
 											processedCashKassenbuch.Add(ca.AutoIDCashTermin, ca);
 											DataTable dtUStTmp = getdtUmsatzsteuerFromString(ca.UmsatzsteuerDetailBetraege);
@@ -754,7 +758,7 @@ namespace AbacusSchnittstelle
 
 							}
 							// Paid credit notes collect the VAT rows of every selected entry
-							// sharing the summary group.
+							// sharing the credit-note group, each entry once.
 							if (cash.inBuchhaltungUebertragenKasse == false && cash.isProcessedCashTermine && cash.IsGutschrift && cash.entwertet == false)
 							{
 
@@ -764,7 +768,7 @@ namespace AbacusSchnittstelle
 									{
 										tblCashTermine ca = casItem.Datensatz;
 
-										if (ca.GroupForSummaryInt == cash.GroupForSummaryInt)
+										if (ca.GroupForGutschrift == cash.GroupForGutschrift && !processedCashKassenbuch.ContainsKey(ca.AutoIDCashTermin))
 										{
 											processedCashKassenbuch.Add(ca.AutoIDCashTermin, ca);
 											DataTable dtUStTmp = getdtUmsatzsteuerFromString(ca.UmsatzsteuerDetailBetraege);

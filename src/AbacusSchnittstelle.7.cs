@@ -145,9 +145,12 @@ namespace AbacusSchnittstelle
 
                 // These bounds are the range filter used in the queries below. dateMaxThisYear is
                 // midnight at the start of the last day, so payments stamped later that day fall
-                // outside it.
+                // outside it; February of a non-leap year ends on the 28th, as d2 does.
                 dateMinThisYear = DateTime.Parse(monatVon + Convert.ToInt16(cboBuchungsJahre.SelectedItem.ToString()));
-                dateMaxThisYear = DateTime.Parse(monatBis + Convert.ToInt16(cboBuchungsJahre.SelectedItem.ToString()));
+                if (!DateTime.IsLeapYear(Convert.ToInt32(cboBuchungsJahre.SelectedItem.ToString())) && cboBuchungsMonat.SelectedItem.ToString().ToLower().Contains("februar"))
+                    dateMaxThisYear = DateTime.Parse("28.02." + cboBuchungsJahre.SelectedItem.ToString());
+                else
+                    dateMaxThisYear = DateTime.Parse(monatBis + Convert.ToInt16(cboBuchungsJahre.SelectedItem.ToString()));
                 
             }
 
@@ -243,12 +246,10 @@ namespace AbacusSchnittstelle
                                 {
                                     foreach (tblCashTermine cashtermin in cashTerminListeeee)
                                     {
-                                        if (cashtermin.GroupForSummaryInt == item.GroupForSummaryInt && !cashtermin.entwertet && !processedCash.ContainsKey(cashtermin.AutoIDCashTermin))
+                                        if (cashtermin.GroupForSummaryInt == item.GroupForSummaryInt && !cashtermin.entwertet && !processedCashKassenbuch.ContainsKey(cashtermin.AutoIDCashTermin))
                                         {
-                                            // Dictionary.Add throws on a duplicate key. This
-                                            // relies on each group being collected only once,
-                                            // which the ContainsKey checks before each group scan
-                                            // provide.
+                                            // Dictionary.Add throws on a duplicate key; the check
+                                            // above skips rows of the group collected before.
                                             processedCashKassenbuch.Add(cashtermin.AutoIDCashTermin, cashtermin);
                                             DataTable dtDetailBetrag = Helpers.getdtUmsatzsteuerFromString(cashtermin.UmsatzsteuerDetailBetraege);
 
@@ -290,7 +291,7 @@ namespace AbacusSchnittstelle
                                         //check if some items
                                         foreach (tblCashTermine cashtermin in cashTerminListeeee)
                                         {
-                                            if (cashtermin.GroupForSummaryInt == item.GroupForSummaryInt && !cashtermin.entwertet && !processedCash.ContainsKey(cashtermin.AutoIDCashTermin))
+                                            if (cashtermin.GroupForSummaryInt == item.GroupForSummaryInt && !cashtermin.entwertet && !processedCashKassenbuch.ContainsKey(cashtermin.AutoIDCashTermin))
                                             {
                                                 processedCashKassenbuch.Add(cashtermin.AutoIDCashTermin, cashtermin);
                                                 DataTable dtDetailBetrag = Helpers.getdtUmsatzsteuerFromString(cashtermin.UmsatzsteuerDetailBetraege);
@@ -314,9 +315,9 @@ namespace AbacusSchnittstelle
                                     if (!(processedCashKassenbuch.ContainsKey(item.AutoIDCashTermin)) && item.GroupForGutschrift > 0 && !item.entwertet && !item.ReferenzTeilnehmerTarif.RefIDToTarif.isPersonalabrechnung)
                                     {
                                         //check if some items
-                                        foreach (tblCashTermine cashtermin in cashterminListe)
+                                        foreach (tblCashTermine cashtermin in cashTerminListeeee)
                                         {
-                                            if (cashtermin.GroupForGutschrift == item.GroupForGutschrift)
+                                            if (cashtermin.GroupForGutschrift == item.GroupForGutschrift && !cashtermin.entwertet && !processedCashKassenbuch.ContainsKey(cashtermin.AutoIDCashTermin))
                                             {
                                                 processedCashKassenbuch.Add(cashtermin.AutoIDCashTermin, cashtermin);
                                                 DataTable dtDetailBetrag = Helpers.getdtUmsatzsteuerFromString(cashtermin.UmsatzsteuerDetailBetraege);
@@ -344,7 +345,7 @@ namespace AbacusSchnittstelle
                                         //check if some items
                                         foreach (tblCashTermine cashtermin in cashterminListe)
                                         {
-                                            if (cashtermin.GroupForSummaryInt == item.GroupForSummaryInt && cashtermin.entwertet && !processedCash.ContainsKey(cashtermin.AutoIDCashTermin))
+                                            if (cashtermin.GroupForSummaryInt == item.GroupForSummaryInt && cashtermin.entwertet && !processedCashKassenbuch.ContainsKey(cashtermin.AutoIDCashTermin))
                                             {
                                                 processedCashKassenbuch.Add(cashtermin.AutoIDCashTermin, cashtermin);
                                                 DataTable dtDetailBetrag = Helpers.getdtUmsatzsteuerFromString(cashtermin.UmsatzsteuerDetailBetraege);
@@ -364,15 +365,15 @@ namespace AbacusSchnittstelle
                                         artDerBuchungsstapelId = "R";
                                     }
 
-                                    // Cancelled credit note group. Like the valid credit note
-                                    // branch, it adds every row of the group without checking
-                                    // cancellation or whether a row is already processed.
+                                    // Cancelled credit note group: like the valid credit note
+                                    // branch, only the selected rows that are themselves
+                                    // cancelled and not yet processed are collected.
                                     if (!(processedCashKassenbuch.ContainsKey(item.AutoIDCashTermin)) && item.GroupForGutschrift > 0 && item.entwertet)
                                     {
                                         //check if some items
-                                        foreach (tblCashTermine cashtermin in cashterminListe)
+                                        foreach (tblCashTermine cashtermin in cashTerminListeeee)
                                         {
-                                            if (cashtermin.GroupForGutschrift == item.GroupForGutschrift)
+                                            if (cashtermin.GroupForGutschrift == item.GroupForGutschrift && cashtermin.entwertet && !processedCashKassenbuch.ContainsKey(cashtermin.AutoIDCashTermin))
                                             {
                                                 processedCashKassenbuch.Add(cashtermin.AutoIDCashTermin, cashtermin);
                                                 DataTable dtDetailBetrag = Helpers.getdtUmsatzsteuerFromString(cashtermin.UmsatzsteuerDetailBetraege);
@@ -761,8 +762,7 @@ namespace AbacusSchnittstelle
                             }
 
                             // Credit note rows in the account-only run collect the net amounts of
-                            // their summary group. Rows already recorded make Add throw, because
-                            // no ContainsKey check guards this loop.
+                            // their credit-note group; rows already recorded are skipped.
                             if (item.inBuchhaltungUebertragenKasse == false && item.isProcessedCashTermine == true && item.IsGutschrift && item.entwertet == false)
                             {
                                 //Gutschrift
@@ -772,7 +772,7 @@ namespace AbacusSchnittstelle
                                     {
                                         tblCashTermine cashtermin = itemWrapper2.Datensatz;
 
-                                        if (cashtermin.GroupForSummaryInt == item.GroupForSummaryInt)
+                                        if (cashtermin.GroupForGutschrift == item.GroupForGutschrift && !processedCashKassenbuch.ContainsKey(cashtermin.AutoIDCashTermin))
                                         {
                                             processedCashKassenbuch.Add(cashtermin.AutoIDCashTermin, cashtermin);
                                             DataTable dtDetailBetrag = Helpers.getdtUmsatzsteuerFromString(cashtermin.UmsatzsteuerDetailBetraege);

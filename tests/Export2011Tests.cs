@@ -126,19 +126,13 @@ namespace AbacusSchnittstelle.Tests
         [Fact]
         public void Kontoabgleich_bucht_jede_ausbezahlte_Gutschrift_selbst()
         {
-            var daten = Programm.Testdaten();
-            var gutschrift = daten.Root.Elements("tblCashTermine").Single(e => (string)e.Attribute("AutoIDCashTermin") == "4");
-            gutschrift.SetAttributeValue("isProcessedCashTermine", "true");
-            gutschrift.SetAttributeValue("paymentAmountStatus", "2026-11-12;20.00;False;01-12345-6;Teilrückzahlung;Kasse");
-            daten.Root.Add(XElement.Parse("<tblCashTermine AutoIDCashTermin='6' Besteller='2' ReferenzTeilnehmerTarif='2' CashBetrag='21.62' UmsatzsteuerDetailBetraege='8.1;21.62;20.00;1.62' "
-                + "IsGutschrift='true' GroupForGutschrift='7002' docID='7' processedSpecialESR='true' isProcessedCashTermine='true' bezahltAm='2026-11-25T00:00:00' dokErstelltAm='2026-11-24T00:00:00' />"));
             Programm.Ausfuehren(p =>
             {
                 p.StarteEingerichtet();
                 p.Klicke("btnKontoAbgleich");
                 Assert.Contains("BAA7002 10002 1020 21.62", Zeilen(p.LetzteDatei));
                 Assert.Equal("true", (string)p.Buchung(6).Attribute("inBuchhaltungUebertragenKasse"));
-            }, daten);
+            }, Programm.TestdatenMitAusbezahltenGutschriften());
         }
 
         [Fact]

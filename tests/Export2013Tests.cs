@@ -65,6 +65,41 @@ namespace AbacusSchnittstelle.Tests
         }
 
         [Fact]
+        public void Dritter_Buchungsstapel_bucht_steuerfreie_Positionen_und_jede_Gutschriftsposition_einmal()
+        {
+            var daten = Programm.Testdaten();
+            var buchungen = daten.Root.Elements("tblCashTermine").ToList();
+            buchungen[0].SetAttributeValue("CashBetrag", "128.10");
+            buchungen[0].SetAttributeValue("UmsatzsteuerDetailBetraege", "8.1;108.10;100.00;8.10|0;20.00;20.00;0.00");
+            buchungen[2].SetAttributeValue("GroupForGutschrift", "7001");
+            Programm.Ausfuehren(p =>
+            {
+                p.StarteEingerichtet();
+                p.Klicke("btnProbestapel2013");
+                Assert.Equal(new[]
+                {
+                    "AR 10001 5001 128.10 108.10/3200/100/11 20.00/3200/100/0",
+                    "AR 10002 5002 210.70 108.10/3200/100/11 102.60/3200/100/12",
+                    "AR 10003 5003 324.30 324.30/3400/200/11",
+                    "GU 10003 7001 -54.05 -54.05/3400/200/11",
+                    "AR 10001 5004 540.50 540.50/3200/100/11"
+                }, Dokumente(Xml(p)));
+            }, daten);
+        }
+
+        [Fact]
+        public void Bank_und_Kassenabgleich_bucht_jede_ausbezahlte_Gutschrift_selbst()
+        {
+            Programm.Ausfuehren(p =>
+            {
+                p.StarteEingerichtet();
+                p.Klicke("btnBankUndKassenabgleich2013");
+                Assert.Contains("BAA7002", XDocument.Parse(p.LetzteDatei).Descendants("CollectiveInformation").Select(c => c.Element("Text2").Value));
+                Assert.Equal("true", (string)p.Buchung(6).Attribute("inBuchhaltungUebertragenKasse"));
+            }, Programm.TestdatenMitAusbezahltenGutschriften());
+        }
+
+        [Fact]
         public void Buchungsstapel_ohne_Logdatei_schreibt_und_stempelt()
         {
             Programm.Ausfuehren(p =>
@@ -112,6 +147,22 @@ namespace AbacusSchnittstelle.Tests
         }
 
         [Fact]
+        public void Zahlungen_abholen_nimmt_die_Kleinstbetraege_einer_Rechnung_einmal()
+        {
+            var daten = Programm.Testdaten();
+            foreach (var (id, betrag) in new[] { (6, "0.03"), (7, "0.02") })
+                daten.Root.Add(XElement.Parse($"<tblCashTermine AutoIDCashTermin='{id}' Besteller='2' ReferenzTeilnehmerTarif='2' CashBetrag='{betrag}' GroupForSummaryInt='5005' docID='{id + 1}' processedSpecialESR='true' "
+                    + "isProcessedCashTermine='true' paymentManuallyDocumented='true' bezahltAm='2026-11-21T00:00:00' dokErstelltAm='2026-11-06T00:00:00' />"));
+            Programm.Ausfuehren(p =>
+            {
+                p.StarteEingerichtet();
+                p.Klicke("btnAbacusXMLZahlungenMitEntwertung");
+                Assert.Equal(new[] { "1 ZE 10002 5002 2026-11-20 210.70 0" }, Zahlungen(Xml(p)));
+                Assert.Equal("true", (string)p.Buchung(7).Attribute("inBuchhaltungUebertragenKasse"));
+            }, daten);
+        }
+
+        [Fact]
         public void Gutschriftsverrechnung_verrechnet_die_Gutschrift_mit_ihrer_Rechnung()
         {
             Programm.Ausfuehren(p =>
@@ -126,6 +177,20 @@ namespace AbacusSchnittstelle.Tests
                 Assert.Equal("true", (string)p.Buchung(4).Attribute("inBuchhaltungUebertragenVerrechnungen"));
                 Assert.StartsWith("10003;5003;10.11.2026;54.05;", File.ReadAllLines(Path.Combine(p.Arbeitsordner, "zahlungen.log")).Single());
             });
+        }
+
+        [Fact]
+        public void Gutschriftsverrechnung_mit_einer_Kleinstgutschrift_verrechnet_die_uebrigen()
+        {
+            var daten = Programm.Testdaten();
+            daten.Root.Add(XElement.Parse("<tblCashTermine AutoIDCashTermin='6' Besteller='2' ReferenzTeilnehmerTarif='2' CashBetrag='0.05' UmsatzsteuerDetailBetraege='8.1;0.05;0.05;0.00' "
+                + "IsGutschrift='true' GroupForGutschrift='7002' UrsprungsrechungsID='2' docID='7' processedSpecialESR='true' dokErstelltAm='2026-11-24T00:00:00' Ausfuehrungstermin='2026-11-24T00:00:00' />"));
+            Programm.Ausfuehren(p =>
+            {
+                p.StarteEingerichtet();
+                p.Klicke("btnCheckForGutschriftsverrechnungProbe");
+                Assert.Equal(new[] { "2 VR 10003 5003 2026-11-10 54.05 7001" }, Zahlungen(Xml(p)));
+            }, daten);
         }
 
         [Fact]

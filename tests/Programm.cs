@@ -45,6 +45,21 @@ namespace AbacusSchnittstelle.Tests
             return XDocument.Load(Path.Combine(Ordner, "Testdaten.xml"));
         }
 
+        /// <summary>
+        /// Die Testdaten, dazu zwei ausbezahlte Gutschriften: die Gutschrift 7001 in einer Teilzahlung im
+        /// November, die neue Gutschrift 7002 (Buchung 6) ganz am 25.11.2026
+        /// </summary>
+        public static XDocument TestdatenMitAusbezahltenGutschriften()
+        {
+            var daten = Testdaten();
+            var gutschrift = daten.Root.Elements("tblCashTermine").Single(e => (string)e.Attribute("AutoIDCashTermin") == "4");
+            gutschrift.SetAttributeValue("isProcessedCashTermine", "true");
+            gutschrift.SetAttributeValue("paymentAmountStatus", "2026-11-12;20.00;False;01-12345-6;Teilrückzahlung;Kasse");
+            daten.Root.Add(XElement.Parse("<tblCashTermine AutoIDCashTermin='6' Besteller='2' ReferenzTeilnehmerTarif='2' CashBetrag='21.62' UmsatzsteuerDetailBetraege='8.1;21.62;20.00;1.62' "
+                + "IsGutschrift='true' GroupForGutschrift='7002' docID='7' processedSpecialESR='true' isProcessedCashTermine='true' bezahltAm='2026-11-25T00:00:00' dokErstelltAm='2026-11-24T00:00:00' />"));
+            return daten;
+        }
+
         /// <summary>Die Buchung mit dieser Nummer in der Datendatei, wie sie jetzt gespeichert ist.</summary>
         public XElement Buchung(int id)
         {
