@@ -249,7 +249,7 @@ namespace AbacusSchnittstelle
                         memoryStream.Close();
 
                     }
-                    catch
+                    catch (FileNotFoundException)
                     {
                         MessageBox.Show(TLS_Erstspeicherndannverteilen);
                     }
@@ -324,6 +324,7 @@ namespace AbacusSchnittstelle
             btnCancel.StyleController = layoutControl2;
             btnCancel.TabIndex = 3;
             btnCancel.Text = "Abbrechen";
+            btnCancel.DialogResult = DialogResult.Cancel;
             // 
             // layoutControl2
             // 

@@ -219,8 +219,16 @@ namespace AbacusSchnittstelle
                         trans.Document.Amount.ToString() + ";" + DateTime.Now.ToString() + ";File:" + fileName);
                 }
             }
-            catch
-            { }
+            catch (NullReferenceException)
+            {
+                // Without a year or month nothing was built, and the export has said so.
+            }
+            catch (Exception ex)
+            {
+                // The bookings are stamped already, so a file or log that could not be written is
+                // reported.
+                MessageBox.Show(ex.Message);
+            }
         }
 
         private void btnKassenUndBankabgleichProbe2013_Click(object sender, EventArgs e)

@@ -69,7 +69,8 @@ namespace AbacusSchnittstelle
                     }
 
                     // One entry is added per year from dateMin up to today, so the first year is
-                    // dateMin's year.
+                    // dateMin's year; the 1753 marker of a year without documents adds none.
+                    if (dateMin.Year > 1753)
                     for (var i = dateMin; i < DateTime.Today; i = i.AddYears(1))
                     {
                         var test = i.Year.ToString();

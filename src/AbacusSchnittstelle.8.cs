@@ -36,16 +36,15 @@ namespace AbacusSchnittstelle
                 {
                     XmlSerializer serializer = new XmlSerializer(typeof(root));
 
-                    // The reader is closed by hand only after deserialization; if Deserialize
-                    // throws, it stays open and the exception leaves the handler.
-                    StreamReader sr = new StreamReader(dlg.FileName);
+                    // The reader is closed also when Deserialize throws; the exception then leaves
+                    // the handler.
                     // DTD processing is ignored and no resolver is set, so the file cannot pull in
                     // external entities or documents.
+                    using (StreamReader sr = new StreamReader(dlg.FileName))
                     using (XmlReader xr = XmlReader.Create(sr, new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null }))
                     {
                         xmlZahlungen = (root)serializer.Deserialize(xr);
                     }
-                    sr.Close();
                 }
             }
 
@@ -264,8 +263,16 @@ namespace AbacusSchnittstelle
                     writeFZahlungen(csvLine);
                 }
             }
-            catch
-            { }
+            catch (NullReferenceException)
+            {
+                // Without a year or month nothing was built, and the export has said so.
+            }
+            catch (Exception ex)
+            {
+                // The items are stamped already, so a file or log that could not be written is
+                // reported.
+                MessageBox.Show(ex.Message);
+            }
          }
 
         private void btnAbacusXMLGutschriftenMitEntwertung_Click(object sender, EventArgs e)
@@ -290,8 +297,16 @@ namespace AbacusSchnittstelle
                     writeFZahlungen(csvLine);
                 }
             }
-            catch
-            { }
+            catch (NullReferenceException)
+            {
+                // Without a year or month nothing was built, and the export has said so.
+            }
+            catch (Exception ex)
+            {
+                // The items are stamped already, so a file or log that could not be written is
+                // reported.
+                MessageBox.Show(ex.Message);
+            }
             
         }
 

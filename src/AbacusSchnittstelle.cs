@@ -627,8 +627,9 @@ namespace AbacusSchnittstelle
             string Datei = "EXTF_Stammdaten" + Datum + ".txt";
             string PfadUndDatei = Path.Combine(K3Daten.streamHelper.AssemblyDirectory, Path.Combine("lexware",Datei));
             // A copy is always written to the "lexware" folder under the assembly directory first,
-            // replacing any file of the same name from the same day. Encoding.Default writes the
-            // machine's ANSI code page, not UTF-8.
+            // created if missing, replacing any file of the same name from the same day.
+            // Encoding.Default writes the machine's ANSI code page, not UTF-8.
+            Directory.CreateDirectory(Path.GetDirectoryName(PfadUndDatei));
             TextWriter writer = new StreamWriter(PfadUndDatei, false, Encoding.Default);
             writer.WriteLine(this.stammdaten);
             writer.Close();

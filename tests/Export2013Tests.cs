@@ -100,14 +100,20 @@ namespace AbacusSchnittstelle.Tests
         }
 
         [Fact]
-        public void Buchungsstapel_ohne_Logdatei_schreibt_und_stempelt()
+        public void Exporte_ohne_Logdatei_schreiben_stempeln_und_melden_das()
         {
             Programm.Ausfuehren(p =>
             {
-                p.StarteEingerichtet((e, k) => e.PathToLogFile = null);
+                p.StarteEingerichtet((e, k) => { e.PathToLogFile = null; e.PathToZahlungsLogFile = null; });
                 p.Klicke("btnDatenAbholen2013");
                 Assert.Equal(5, Xml(p).Descendants("Document").Count());
                 Assert.Equal("true", (string)p.Buchung(5).Attribute("inBuchhaltungUebertragen"));
+                Assert.Contains("path", p.Dialoge.Meldungen.Single());
+
+                p.Klicke("btnAbacusXMLZahlungenMitEntwertung");
+                Assert.Single(Zahlungen(Xml(p)));
+                Assert.Equal("true", (string)p.Buchung(2).Attribute("inBuchhaltungUebertragenKasse"));
+                Assert.Equal(2, p.Dialoge.Meldungen.Count);
             });
         }
 

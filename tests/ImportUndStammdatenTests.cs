@@ -89,6 +89,7 @@ namespace AbacusSchnittstelle.Tests
             Programm.Ausfuehren(p =>
             {
                 p.StarteEingerichtet((e, k) => { e.AbacusVersion = "700"; e.BeraterNummer = "1234"; });
+                if (Directory.Exists(Path.Combine(Programm.Ordner, "lexware"))) Directory.Delete(Path.Combine(Programm.Ordner, "lexware"), true);
                 p.Klicke("btnGenerateStammdaten");
                 string datei = "EXTF_Stammdaten" + DateTime.Today.ToShortDateString().Replace(".", "") + ".txt";
                 Assert.EndsWith(datei, p.Dialoge.Dateien.Single());
