@@ -175,7 +175,7 @@ namespace AbacusSchnittstelle
             // build, and the finished message is shown last.
             aktuellerMonat = false;
             createBuchungsstapel(true, false);
-            simpleButton2_Click(this, EventArgs.Empty);
+            btnBuchungsstapelSpeichern_Click(this, EventArgs.Empty);
             MessageBox.Show(TLS_Beendet);
         }
 

@@ -343,7 +343,7 @@ namespace AbacusSchnittstelle
             this.btnProbestapel2013.StyleController = this.layoutControl1;
             this.btnProbestapel2013.TabIndex = 17;
             this.btnProbestapel2013.Text = "3. Buchungsstapel Probe";
-            this.btnProbestapel2013.Click += new System.EventHandler(this.simpleButton4_Click);
+            this.btnProbestapel2013.Click += new System.EventHandler(this.btnProbestapel2013_Click);
             // 
             // btnInitDatabase
             // 
@@ -353,7 +353,7 @@ namespace AbacusSchnittstelle
             this.btnInitDatabase.StyleController = this.layoutControl1;
             this.btnInitDatabase.TabIndex = 16;
             this.btnInitDatabase.Text = "Init Daten";
-            this.btnInitDatabase.Click += new System.EventHandler(this.simpleButtonInitDatabase_Click);
+            this.btnInitDatabase.Click += new System.EventHandler(this.btnInitDatabase_Click);
             // 
             // btnBuchungsstapelProbeSpeichern
             // 
@@ -429,7 +429,7 @@ namespace AbacusSchnittstelle
             this.btnBuchungsstapelSpeichern.TabIndex = 5;
             this.btnBuchungsstapelSpeichern.Text = "Buchungsstapel Speichern";
             this.btnBuchungsstapelSpeichern.Visible = false;
-            this.btnBuchungsstapelSpeichern.Click += new System.EventHandler(this.simpleButton2_Click);
+            this.btnBuchungsstapelSpeichern.Click += new System.EventHandler(this.btnBuchungsstapelSpeichern_Click);
             // 
             // btnKontoAbgleichProbe
             // 
@@ -461,7 +461,7 @@ namespace AbacusSchnittstelle
             this.btnletzteDatenabholenProbe.SuperTip = superToolTip4;
             this.btnletzteDatenabholenProbe.TabIndex = 12;
             this.btnletzteDatenabholenProbe.Text = "letzte Daten abholen (Probe)";
-            this.btnletzteDatenabholenProbe.Click += new System.EventHandler(this.simpleButton3_Click);
+            this.btnletzteDatenabholenProbe.Click += new System.EventHandler(this.btnletzteDatenabholenProbe_Click);
             // 
             // btnOpenKontenrahmen
             // 
@@ -1023,7 +1023,7 @@ namespace AbacusSchnittstelle
             this.simpleButton2.StyleController = this.layoutControl1;
             this.simpleButton2.TabIndex = 30;
             this.simpleButton2.Text = "Prüfe Teilzahlungen";
-            this.simpleButton2.Click += new System.EventHandler(this.simpleButton2_Click_1);
+            this.simpleButton2.Click += new System.EventHandler(this.simpleButton2_Click);
             // 
             // layoutControlItem8
             // 

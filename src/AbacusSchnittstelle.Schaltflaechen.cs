@@ -46,7 +46,7 @@ namespace AbacusSchnittstelle
         /// <summary>
         /// Holt die in der Datenbank verteilten Einstellungen (Speichern in den Einstellungen Abacus) in die Einstellungsdatei
         /// </summary>
-        private void simpleButtonInitDatabase_Click(object sender, EventArgs e)
+        private void btnInitDatabase_Click(object sender, EventArgs e)
         {
             using (UnitOfWork uow = globaleWerte.Instance().dbConnect.GetNewUnitOfWork())
             {
@@ -96,7 +96,7 @@ namespace AbacusSchnittstelle
         /// <summary>
         /// letzte Daten abholen (Probe): der laufende Monat
         /// </summary>
-        private void simpleButton3_Click(object sender, EventArgs e)
+        private void btnletzteDatenabholenProbe_Click(object sender, EventArgs e)
         {
             exportiereBuchungsstapel(true, false, false);
         }
@@ -132,7 +132,7 @@ namespace AbacusSchnittstelle
             createBuchungsstapel(mitEntwertung, nurKontodaten);
             this.aktuellerMonat = false;
             if (mitEntwertung)
-                simpleButton2_Click(this, EventArgs.Empty);
+                btnBuchungsstapelSpeichern_Click(this, EventArgs.Empty);
             else
                 btnBuchungsstapelProbeSpeichern_Click(this, EventArgs.Empty);
             MessageBox.Show(TLS_Beendet);
@@ -146,7 +146,7 @@ namespace AbacusSchnittstelle
         /// <summary>
         /// Buchungsstapel Speichern
         /// </summary>
-        private void simpleButton2_Click(object sender, EventArgs e)
+        private void btnBuchungsstapelSpeichern_Click(object sender, EventArgs e)
         {
             speichereBuchungsstapel(getDateiname("AbacusExport"), true);
         }
@@ -199,7 +199,7 @@ namespace AbacusSchnittstelle
         /// <summary>
         /// 3. Buchungsstapel Probe
         /// </summary>
-        private void simpleButton4_Click(object sender, EventArgs e)
+        private void btnProbestapel2013_Click(object sender, EventArgs e)
         {
             lfdNummer = 1;
             this.createBuchungsstapelXSDSchema(false, false);

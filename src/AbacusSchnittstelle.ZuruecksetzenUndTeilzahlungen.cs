@@ -189,7 +189,7 @@ namespace AbacusSchnittstelle {
         /// Collects every partial payment item of entries without a dunning level, whatever their
         /// date or transfer state, and shows them in a modal window.
         /// </summary>
-        private void simpleButton2_Click_1(object sender, System.EventArgs e) {
+        private void simpleButton2_Click(object sender, System.EventArgs e) {
             IEnumerable<K3Daten.Data.cashTermineWrapper> c = null;
             
             c = from cash in K3Daten.Data.CashLoaders.Instance().cashWrapperListBuchhaltung
