@@ -557,9 +557,9 @@ MessageBoxButtons.YesNo) == DialogResult.Yes) setInvoiceDateSameAsCentralDate = 
                                             }
                                             else
                                             {
-                                                var nnachname = getFormatedString(cT.Besteller.DisplayName, false);
+                                                var nachname = getFormatedString(cT.Besteller.DisplayName, false);
 
-                                                txt = ktx + " " + nnachname;
+                                                txt = ktx + " " + nachname;
                                             }
                                         }
 
@@ -643,9 +643,9 @@ MessageBoxButtons.YesNo) == DialogResult.Yes) setInvoiceDateSameAsCentralDate = 
                                                 }
                                                 else
                                                 {
-                                                    var nnachname = getFormatedString(cT.Besteller.DisplayName, false);
+                                                    var nachname = getFormatedString(cT.Besteller.DisplayName, false);
                                                     
-                                                    txt = ktx+ " "+nnachname;
+                                                    txt = ktx+ " "+nachname;
                                                 }
                                             }
 
@@ -727,9 +727,9 @@ MessageBoxButtons.YesNo) == DialogResult.Yes) setInvoiceDateSameAsCentralDate = 
                                                 }
                                                 else
                                                 {
-                                                    var nnachname = getFormatedString(cT.Besteller.DisplayName, false);
+                                                    var nachname = getFormatedString(cT.Besteller.DisplayName, false);
 
-                                                    txt = ktx + " " + nnachname;
+                                                    txt = ktx + " " + nachname;
                                                 }
                                             }
 
@@ -838,13 +838,13 @@ MessageBoxButtons.YesNo) == DialogResult.Yes) setInvoiceDateSameAsCentralDate = 
                                     try
                                     {
                                         XPQuery<tblKursTimeline> KursTimelineQuery = new XPQuery<tblKursTimeline>(UoW);
-                                        IQueryable<tblKursTimeline> timelineWhereGuidCerc2 =
+                                        IQueryable<tblKursTimeline> kursTimeline =
                                             from c2 in KursTimelineQuery
                                             where c2.GuidKursID == cT.ReferenzTeilnehmerTarif.GuidIDFromCourse
                                             select c2;
-                                        if (timelineWhereGuidCerc2.Count() > 0)
+                                        if (kursTimeline.Count() > 0)
                                         {
-                                            var dateHighestInTimeline = timelineWhereGuidCerc2.Max(x => x.EndTime);
+                                            var dateHighestInTimeline = kursTimeline.Max(x => x.EndTime);
                                             var datekursEnd = Convert.ToDateTime(dateHighestInTimeline);
                                             // This computes the last day of the month in which the
                                             // course ends: the first of the following month minus

@@ -926,12 +926,12 @@ namespace AbacusSchnittstelle
                                     XPQuery<tblKursTimeline> queryKursTimelineTemp = new XPQuery<tblKursTimeline>(unitOfWorkTerm0);
 
                                     
-                                    var ineerKursdates = queryKursTimelineTemp.Where(c2 => c2.GuidKursID == cT.ReferenzTeilnehmerTarif.GuidIDFromCourse);
-                                    var anzahlWerte = ineerKursdates.Count();
+                                    var kursTimeline = queryKursTimelineTemp.Where(c2 => c2.GuidKursID == cT.ReferenzTeilnehmerTarif.GuidIDFromCourse);
+                                    var anzahlWerte = kursTimeline.Count();
 
                                     if (anzahlWerte > 0)
                                     {
-                                        DateTime dEnd = ineerKursdates.Max(x => x.EndTime);
+                                        DateTime dEnd = kursTimeline.Max(x => x.EndTime);
                                         dateGueltig = Convert.ToDateTime(dEnd);
                                         // Month end comes from the first day of the following
                                         // month minus one day, for example an end of 14.02.2024

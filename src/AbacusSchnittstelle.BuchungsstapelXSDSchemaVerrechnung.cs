@@ -409,7 +409,7 @@ namespace AbacusSchnittstelle
 							string guidOfCourse = string.Empty;
 							if (cash.ReferenzTeilnehmerTarif.GuidIDFromCourse != null)
 								guidOfCourse = cash.ReferenzTeilnehmerTarif.GuidIDFromCourse.GuidKursID.ToString();
-							string better = string.Empty;
+							string kurstext = string.Empty;
 							string tarif = string.Empty;
 							// guidOfCourse starts as an empty string and is never null. The length
 							// test separates an assigned GUID of 36 characters from none.
@@ -419,11 +419,11 @@ namespace AbacusSchnittstelle
 								if (main != null)
 								{
 									string a1 = getFormatedString(main.Kursnummer, isTarif: true);
-									better = a1;
+									kurstext = a1;
 
 
 									string a2 = getFormatedString(cash.Besteller.DisplayName, isTarif: false);
-									better += " " + a2;
+									kurstext += " " + a2;
 
 
 									isInvoice = true;
@@ -434,7 +434,7 @@ namespace AbacusSchnittstelle
 								string b1 = getFormatedString(cash.ReferenzTeilnehmerTarif.RefIDToTarif.Description, isTarif: true);
 								string b2 = getFormatedString(cash.Besteller.DisplayName, isTarif: false);
 								string b3 = "V" + cash.ReferenzTeilnehmerTarif.AutoIDNMTeilnehmerTarife.ToString();
-								better = b1 + " " + b3 + " " + b2;
+								kurstext = b1 + " " + b3 + " " + b2;
 							}
 
 
@@ -450,8 +450,8 @@ namespace AbacusSchnittstelle
 								DebitorenKontoStringFinal = missingDebitorenKontoDebitor;
 
 
-							if (better == null)
-								better = string.Empty;
+							if (kurstext == null)
+								kurstext = string.Empty;
 
 
 							// debKonto and debLookup are read right after this call. With neither
@@ -481,17 +481,17 @@ namespace AbacusSchnittstelle
 								if (!cash.IsGutschrift)
 								{
 									if (cash.entwertet == false)
-										erstelleDatenzeileXSDSchemaVerrechnungen(dtUST, cash, better, datensatzVerarbeitung.normal, PropertiesClass.KurzAusgangsrechnung, cash.GroupForSummaryInt.ToString(), transactionItems, isInvoice);
+										erstelleDatenzeileXSDSchemaVerrechnungen(dtUST, cash, kurstext, datensatzVerarbeitung.normal, PropertiesClass.KurzAusgangsrechnung, cash.GroupForSummaryInt.ToString(), transactionItems, isInvoice);
 									else
-										erstelleDatenzeileXSDSchemaVerrechnungen(dtUST, cash, better, datensatzVerarbeitung.normal, PropertiesClass.KurzStornoAusgangsrechnung, cash.GroupForSummaryInt.ToString(), transactionItems, isInvoice);
+										erstelleDatenzeileXSDSchemaVerrechnungen(dtUST, cash, kurstext, datensatzVerarbeitung.normal, PropertiesClass.KurzStornoAusgangsrechnung, cash.GroupForSummaryInt.ToString(), transactionItems, isInvoice);
 
 								}
 								else
 								{
 									if (cash.entwertet == false)
-										erstelleDatenzeileXSDSchemaVerrechnungen(dtUST, cash, better, datensatzVerarbeitung.gedreht, PropertiesClass.KurzGutschrift, cash.GroupForGutschrift.ToString(), transactionItems, isInvoice);
+										erstelleDatenzeileXSDSchemaVerrechnungen(dtUST, cash, kurstext, datensatzVerarbeitung.gedreht, PropertiesClass.KurzGutschrift, cash.GroupForGutschrift.ToString(), transactionItems, isInvoice);
 									else
-										erstelleDatenzeileXSDSchemaVerrechnungen(dtUST, cash, better, datensatzVerarbeitung.gedreht, PropertiesClass.KurzStornoGutschrift, cash.GroupForGutschrift.ToString(), transactionItems, isInvoice);
+										erstelleDatenzeileXSDSchemaVerrechnungen(dtUST, cash, kurstext, datensatzVerarbeitung.gedreht, PropertiesClass.KurzStornoGutschrift, cash.GroupForGutschrift.ToString(), transactionItems, isInvoice);
 
 								}
 							}
@@ -504,13 +504,13 @@ namespace AbacusSchnittstelle
 								{
 									if (cash.entwertet == false)
 									{
-										erstelleDatenzeile(dtUST, cash, better, datensatzVerarbeitung.normal, "ARE", cash.GroupForSummaryInt.ToString());
-										erstelleDatenzeile(dtUST, cash, better, datensatzVerarbeitung.gedreht, "ARE", cash.GroupForSummaryInt.ToString());
+										erstelleDatenzeile(dtUST, cash, kurstext, datensatzVerarbeitung.normal, "ARE", cash.GroupForSummaryInt.ToString());
+										erstelleDatenzeile(dtUST, cash, kurstext, datensatzVerarbeitung.gedreht, "ARE", cash.GroupForSummaryInt.ToString());
 									}
 									else
 									{
-										erstelleDatenzeile(dtUST, cash, better, datensatzVerarbeitung.normal, "Storno-ARE", cash.GroupForSummaryInt.ToString());
-										erstelleDatenzeile(dtUST, cash, better, datensatzVerarbeitung.gedreht, "Storno-ARE", cash.GroupForSummaryInt.ToString());
+										erstelleDatenzeile(dtUST, cash, kurstext, datensatzVerarbeitung.normal, "Storno-ARE", cash.GroupForSummaryInt.ToString());
+										erstelleDatenzeile(dtUST, cash, kurstext, datensatzVerarbeitung.gedreht, "Storno-ARE", cash.GroupForSummaryInt.ToString());
 									}
 
 								}
@@ -518,13 +518,13 @@ namespace AbacusSchnittstelle
 								{
 									if (cash.entwertet == false)
 									{
-										erstelleDatenzeile(dtUST, cash, better, datensatzVerarbeitung.gedreht, "GUE", cash.GroupForGutschrift.ToString());
-										erstelleDatenzeile(dtUST, cash, better, datensatzVerarbeitung.normal, "GUE", cash.GroupForGutschrift.ToString());
+										erstelleDatenzeile(dtUST, cash, kurstext, datensatzVerarbeitung.gedreht, "GUE", cash.GroupForGutschrift.ToString());
+										erstelleDatenzeile(dtUST, cash, kurstext, datensatzVerarbeitung.normal, "GUE", cash.GroupForGutschrift.ToString());
 									}
 									else
 									{
-										erstelleDatenzeile(dtUST, cash, better, datensatzVerarbeitung.gedreht, "Storno-GUE", cash.GroupForGutschrift.ToString());
-										erstelleDatenzeile(dtUST, cash, better, datensatzVerarbeitung.normal, "Storno-GUE", cash.GroupForGutschrift.ToString());
+										erstelleDatenzeile(dtUST, cash, kurstext, datensatzVerarbeitung.gedreht, "Storno-GUE", cash.GroupForGutschrift.ToString());
+										erstelleDatenzeile(dtUST, cash, kurstext, datensatzVerarbeitung.normal, "Storno-GUE", cash.GroupForGutschrift.ToString());
 									}
 								}
 							}
@@ -593,7 +593,7 @@ namespace AbacusSchnittstelle
 									string guidOfCourse = string.Empty;
 									if (cash.ReferenzTeilnehmerTarif.GuidIDFromCourse != null)
 										guidOfCourse = cash.ReferenzTeilnehmerTarif.GuidIDFromCourse.GuidKursID.ToString();
-									string better = string.Empty;
+									string kurstext = string.Empty;
 									string tarif = string.Empty;
 									if (guidOfCourse != null && guidOfCourse.Length > 8)
 									{
@@ -601,12 +601,12 @@ namespace AbacusSchnittstelle
 										if (main != null)
 										{
 											string a1 = getFormatedString(main.Kursnummer, isTarif: true);
-											better = a1;
+											kurstext = a1;
 
 
 											string a2 = getFormatedString(cash.Besteller.DisplayName, isTarif: false);
 											string b3 = "V" + cash.ReferenzTeilnehmerTarif.AutoIDNMTeilnehmerTarife.ToString();
-											better = a1 + " " + a2;
+											kurstext = a1 + " " + a2;
 
 										}
 									}
@@ -615,7 +615,7 @@ namespace AbacusSchnittstelle
 										string b1 = getFormatedString(cash.ReferenzTeilnehmerTarif.RefIDToTarif.Description, isTarif: true);
 										string b2 = getFormatedString(cash.Besteller.DisplayName, isTarif: false);
 										string b3 = "V" + cash.ReferenzTeilnehmerTarif.AutoIDNMTeilnehmerTarife.ToString();
-										better = b1 + " " + b3 + " " + b2;
+										kurstext = b1 + " " + b3 + " " + b2;
 									}
 
 									getDebitorenKonto(cash);
@@ -630,7 +630,7 @@ namespace AbacusSchnittstelle
 										debKonto = Convert.ToInt32(PropertiesClass.StandardDebitorenKonto);
 									}
 
-									erstelleDatenzeileCashEingang(null, cash, better, datensatzVerarbeitung.normal, "BA", cash.GroupForSummaryInt.ToString(), mitEntwertung);
+									erstelleDatenzeileCashEingang(null, cash, kurstext, datensatzVerarbeitung.normal, "BA", cash.GroupForSummaryInt.ToString(), mitEntwertung);
 
 								}
 								else
@@ -641,7 +641,7 @@ namespace AbacusSchnittstelle
 										string guidOfCourse = string.Empty;
 										if (cash.ReferenzTeilnehmerTarif.GuidIDFromCourse != null)
 											guidOfCourse = cash.ReferenzTeilnehmerTarif.GuidIDFromCourse.GuidKursID.ToString();
-										string better = string.Empty;
+										string kurstext = string.Empty;
 										string tarif = string.Empty;
 										if (guidOfCourse != null && guidOfCourse.Length > 8)
 										{
@@ -649,12 +649,12 @@ namespace AbacusSchnittstelle
 											if (main != null)
 											{
 												string a1 = getFormatedString(main.Kursnummer, isTarif: true);
-												better = a1;
+												kurstext = a1;
 
 
 												string a2 = getFormatedString(cash.Besteller.DisplayName, isTarif: false);
 												string b3 = "V" + cash.ReferenzTeilnehmerTarif.AutoIDNMTeilnehmerTarife.ToString();
-												better = a1 + " " + a2;
+												kurstext = a1 + " " + a2;
 											}
 										}
 										else
@@ -662,15 +662,15 @@ namespace AbacusSchnittstelle
 											string b1 = getFormatedString(cash.ReferenzTeilnehmerTarif.RefIDToTarif.Description, isTarif: true);
 											string b2 = getFormatedString(cash.Besteller.DisplayName, isTarif: false);
 											string b3 = "V" + cash.ReferenzTeilnehmerTarif.AutoIDNMTeilnehmerTarife.ToString();
-											better = b1 + " " + b3 + " " + b2;
+											kurstext = b1 + " " + b3 + " " + b2;
 										}
 
 
 										string missingDebitorenKontoDebitor = string.Empty;
 
 
-										if (better == null)
-											better = string.Empty;
+										if (kurstext == null)
+											kurstext = string.Empty;
 
 									
 										getDebitorenKonto(cash);
@@ -685,7 +685,7 @@ namespace AbacusSchnittstelle
 											debKonto = Convert.ToInt32(PropertiesClass.StandardDebitorenKonto);
 										}
 
-										erstelleDatenzeileCashEingang(null, cash, better, datensatzVerarbeitung.normal, "BA", cash.GroupForSummaryInt.ToString(), mitEntwertung);
+										erstelleDatenzeileCashEingang(null, cash, kurstext, datensatzVerarbeitung.normal, "BA", cash.GroupForSummaryInt.ToString(), mitEntwertung);
 
 										// Registering the entry here makes the credit-group check
 										// below skip it, so an entry in both groups is booked
@@ -698,7 +698,7 @@ namespace AbacusSchnittstelle
 										string guidOfCourse = string.Empty;
 										if (cash.ReferenzTeilnehmerTarif.GuidIDFromCourse != null)
 											guidOfCourse = cash.ReferenzTeilnehmerTarif.GuidIDFromCourse.GuidKursID.ToString();
-										string better = string.Empty;
+										string kurstext = string.Empty;
 										string tarif = string.Empty;
 
 
@@ -709,12 +709,12 @@ namespace AbacusSchnittstelle
 											if (main != null)
 											{
 												string a1 = getFormatedString(main.Kursnummer, isTarif: true);
-												better = a1;
+												kurstext = a1;
 
 
 												string a2 = getFormatedString(cash.Besteller.DisplayName, isTarif: false);
 												string b3 = "V" + cash.ReferenzTeilnehmerTarif.AutoIDNMTeilnehmerTarife.ToString();
-												better = a1 + " " + a2;
+												kurstext = a1 + " " + a2;
 
 
 
@@ -725,15 +725,15 @@ namespace AbacusSchnittstelle
 											string b1 = getFormatedString(cash.ReferenzTeilnehmerTarif.RefIDToTarif.Description, isTarif: true);
 											string b2 = getFormatedString(cash.Besteller.DisplayName, isTarif: false);
 											string b3 = "V" + cash.ReferenzTeilnehmerTarif.AutoIDNMTeilnehmerTarife.ToString();
-											better = b1 + " " + b3 + " " + b2;
+											kurstext = b1 + " " + b3 + " " + b2;
 										}
 
 
 										string missingDebitorenKontoDebitor = string.Empty;
 
 
-										if (better == null)
-											better = string.Empty;
+										if (kurstext == null)
+											kurstext = string.Empty;
 
 										
 										getDebitorenKonto(cash);
@@ -749,7 +749,7 @@ namespace AbacusSchnittstelle
 										}
 
 
-										erstelleDatenzeileCashEingang(null, cash, better, datensatzVerarbeitung.normal, "BAA", cash.GroupForGutschrift.ToString(), mitEntwertung);
+										erstelleDatenzeileCashEingang(null, cash, kurstext, datensatzVerarbeitung.normal, "BAA", cash.GroupForGutschrift.ToString(), mitEntwertung);
 
 										processedCashKassenbuch.Add(cash.AutoIDCashTermin, cash);
 									}
@@ -785,7 +785,7 @@ namespace AbacusSchnittstelle
 									string guidOfCourse = string.Empty;
 									if (cash.ReferenzTeilnehmerTarif.GuidIDFromCourse != null)
 										guidOfCourse = cash.ReferenzTeilnehmerTarif.GuidIDFromCourse.GuidKursID.ToString();
-									string better = string.Empty;
+									string kurstext = string.Empty;
 									string tarif = string.Empty;
 
 									if (guidOfCourse != null && guidOfCourse.Length > 8)
@@ -793,18 +793,18 @@ namespace AbacusSchnittstelle
 										tblKursTimelineMainEntry main = dbLookUp.getMaintimelineByGuid(guidOfCourse);
 										if (main != null)
 										{
-											better = main.Kursnummer;
+											kurstext = main.Kursnummer;
 
 										}
 
 									}
 									else
 									{
-										better = cash.ReferenzTeilnehmerTarif.RefIDToTarif.Description + "Vertrag " + cash.ReferenzTeilnehmerTarif.AutoIDNMTeilnehmerTarife.ToString();
+										kurstext = cash.ReferenzTeilnehmerTarif.RefIDToTarif.Description + "Vertrag " + cash.ReferenzTeilnehmerTarif.AutoIDNMTeilnehmerTarife.ToString();
 									}
 
-									if (better == null)
-										better = string.Empty;
+									if (kurstext == null)
+										kurstext = string.Empty;
 
 									string missingDebitorenKontoDebitor = string.Empty;
 
@@ -831,12 +831,12 @@ namespace AbacusSchnittstelle
 									// TitelZeile. Any exception leaves both strings empty.
 									try
 									{
-										var xxx = new XPQuery<tblKursTimeline>(uOW);
-										IQueryable< tblKursTimeline> xzq=   (from c2 in xxx where c2.GuidKursID == cash.ReferenzTeilnehmerTarif.GuidIDFromCourse select c2);
-										if (xzq.Count() > 0)
+										var KursTimelineQuery = new XPQuery<tblKursTimeline>(uOW);
+										IQueryable< tblKursTimeline> kursTimeline=   (from c2 in KursTimelineQuery where c2.GuidKursID == cash.ReferenzTeilnehmerTarif.GuidIDFromCourse select c2);
+										if (kursTimeline.Count() > 0)
 										{
 
-											DateTime datums = Convert.ToDateTime(xzq.Max(x => x.EndTime));
+											DateTime datums = Convert.ToDateTime(kursTimeline.Max(x => x.EndTime));
 
 											datums = FirstDateOfTheMonth(datums.AddMonths(1));
 											DateTime datumsEnd = datums.AddDays(-1);
@@ -865,13 +865,13 @@ namespace AbacusSchnittstelle
 									}
 
 
-									string XXXXX = string.Empty;
+									string leistungszeitraumBis = string.Empty;
 									// The course-based month end takes precedence over the
 									// tariff-based one.
 									if (!string.IsNullOrEmpty(kursMonat))
-										XXXXX = kursMonat;
+										leistungszeitraumBis = kursMonat;
 									else
-										XXXXX = TitelZeile;
+										leistungszeitraumBis = TitelZeile;
 
 
 
@@ -1036,7 +1036,7 @@ namespace AbacusSchnittstelle
 						string guidOfCourse = string.Empty;
 						if (cash.ReferenzTeilnehmerTarif.GuidIDFromCourse != null)
 							guidOfCourse = cash.ReferenzTeilnehmerTarif.GuidIDFromCourse.GuidKursID.ToString();
-						string better = string.Empty;
+						string kurstext = string.Empty;
 						string tarif = string.Empty;
 
 						if (guidOfCourse != null && guidOfCourse.Length > 8)
@@ -1046,7 +1046,7 @@ namespace AbacusSchnittstelle
 							{
 								string a1 = getFormatedString(main.Kursnummer, isTarif: true);
 								string a2 = getFormatedString(cash.Besteller.DisplayName, isTarif: false);
-								better = a1 + " " + a2;
+								kurstext = a1 + " " + a2;
 
 
 							}
@@ -1057,7 +1057,7 @@ namespace AbacusSchnittstelle
 							string b1 = getFormatedString(cash.ReferenzTeilnehmerTarif.RefIDToTarif.Description, isTarif: true);
 							string b2 = getFormatedString(cash.Besteller.DisplayName, isTarif: false);
 							string b3 = "V" + cash.ReferenzTeilnehmerTarif.AutoIDNMTeilnehmerTarife.ToString();
-							better = b1 + " " + b3 + " " + b2;
+							kurstext = b1 + " " + b3 + " " + b2;
 						}
 
 						string DebitorenKontoString = string.Empty;
@@ -1070,8 +1070,8 @@ namespace AbacusSchnittstelle
 						else
 							DebitorenKontoStringFinal = missingDebitorenKontoDebitor;
 
-						if (better == null)
-							better = string.Empty;
+						if (kurstext == null)
+							kurstext = string.Empty;
 
 
 						getDebitorenKonto(cash);

@@ -23,7 +23,7 @@ namespace AbacusSchnittstelle
 {
     public partial class AbacusSchnittstelle : XtraForm
     {
-        #region csvExportFunctions
+        #region Zahlungen
         /// <summary>
         /// Builds the payment import container for one month from the cash schedule rows. It also
         /// collects their IDs so they can be marked as transferred when mitEntwertung is set. With
@@ -61,13 +61,13 @@ namespace AbacusSchnittstelle
                 // the year is appended.
                 DataRow aktuellerMonatsrow = this.Monate.Rows[DateTime.Today.Date.Month - 1];
 
-                string jahrrr = DateTime.Today.Date.Year.ToString();
+                string aktuellesJahr = DateTime.Today.Date.Year.ToString();
 
 
                 // DateTime.Parse runs with the current culture, so these "dd.MM.yyyy" strings only
                 // parse on a culture that uses day.month.year order.
-                d1 = DateTime.Parse(aktuellerMonatsrow[3].ToString() + "." + jahrrr);
-                d2 = DateTime.Parse(aktuellerMonatsrow[4].ToString() + "." + jahrrr);
+                d1 = DateTime.Parse(aktuellerMonatsrow[3].ToString() + "." + aktuellesJahr);
+                d2 = DateTime.Parse(aktuellerMonatsrow[4].ToString() + "." + aktuellesJahr);
 
                 monatVon = aktuellerMonatsrow[3].ToString();
                 monatBis = aktuellerMonatsrow[4].ToString();
@@ -90,18 +90,18 @@ namespace AbacusSchnittstelle
                 string heutigestaende = DateTime.Today.Date.ToShortDateString();
                 // The year and the dots are stripped from the short date, so on a "05.03.2024"
                 // culture the label becomes "RE 0503 2024".
-                heutigestaende = heutigestaende.Replace(jahrrr, "").Replace(".", "");
+                heutigestaende = heutigestaende.Replace(aktuellesJahr, "").Replace(".", "");
 
-                header.Datum_von = jahrrr + aktuellerMonatsrow[0].ToString();
+                header.Datum_von = aktuellesJahr + aktuellerMonatsrow[0].ToString();
                 header.Datum_bis = datestring;
-                header.Bezeichnung = "RE " + heutigestaende + " " + jahrrr;
+                header.Bezeichnung = "RE " + heutigestaende + " " + aktuellesJahr;
 
                 // In the current-month case the lower bound is a fixed early date, so every
                 // unexported payment since then is picked up and not only this month's.
                 dateMinThisYear = DateTime.Parse("01.01.2013");
                 // monatBis carries no trailing dot here, so parsing relies on the culture
                 // accepting "dd.MMyyyy" once the Int16 year is appended.
-                dateMaxThisYear = DateTime.Parse(monatBis + Convert.ToInt16(jahrrr));
+                dateMaxThisYear = DateTime.Parse(monatBis + Convert.ToInt16(aktuellesJahr));
             }
             else
             {
@@ -212,18 +212,18 @@ namespace AbacusSchnittstelle
                     var cashterminListe = new XPCollection<tblCashTermine>(uow);
                     cashterminListe.Reload();
 
-                    IEnumerable<tblCashTermine> cashTerminListeeee = null;
+                    IEnumerable<tblCashTermine> ausgewaehlteZahlungen = null;
 
                     // The normal selection takes positive amounts in the range that are processed,
                     // not yet transferred to the cash book and not dunned. With a predefined batch
                     // the same batch is re-read by number alone, without those filters.
                     if (!UsePredefienedStapel)
-                        cashTerminListeeee = from cash in cashterminListe where cash.CashBetrag > 0 && cash.bezahltAm >= dateMinThisYear && cash.bezahltAm <= dateMaxThisYear && cash.isProcessedCashTermine == true && cash.inBuchhaltungUebertragenKasse == false && cash.Mahnstufe == 0 select cash;
+                        ausgewaehlteZahlungen = from cash in cashterminListe where cash.CashBetrag > 0 && cash.bezahltAm >= dateMinThisYear && cash.bezahltAm <= dateMaxThisYear && cash.isProcessedCashTermine == true && cash.inBuchhaltungUebertragenKasse == false && cash.Mahnstufe == 0 select cash;
                     else
-                        cashTerminListeeee = (from cash in cashterminListe where cash.BuchhaltungsstapelNummer == StapelID select cash).ToList();
+                        ausgewaehlteZahlungen = (from cash in cashterminListe where cash.BuchhaltungsstapelNummer == StapelID select cash).ToList();
 
 
-                        foreach (tblCashTermine item in cashTerminListeeee)
+                        foreach (tblCashTermine item in ausgewaehlteZahlungen)
                         {
                             // The row is reloaded so a transfer flag set by another session since
                             // the collection loaded is seen, and the row is not exported twice.
@@ -244,7 +244,7 @@ namespace AbacusSchnittstelle
                                 // book branch below.
                                 if (item.CashBetrag <= Convert.ToDecimal(0.04))
                                 {
-                                    foreach (tblCashTermine cashtermin in cashTerminListeeee)
+                                    foreach (tblCashTermine cashtermin in ausgewaehlteZahlungen)
                                     {
                                         if (cashtermin.GroupForSummaryInt == item.GroupForSummaryInt && !cashtermin.entwertet && !processedCashKassenbuch.ContainsKey(cashtermin.AutoIDCashTermin))
                                         {
@@ -289,7 +289,7 @@ namespace AbacusSchnittstelle
                                     if (!(processedCashKassenbuch.ContainsKey(item.AutoIDCashTermin)) && item.GroupForSummaryInt > 0 && !item.entwertet)
                                     {
                                         //check if some items
-                                        foreach (tblCashTermine cashtermin in cashTerminListeeee)
+                                        foreach (tblCashTermine cashtermin in ausgewaehlteZahlungen)
                                         {
                                             if (cashtermin.GroupForSummaryInt == item.GroupForSummaryInt && !cashtermin.entwertet && !processedCashKassenbuch.ContainsKey(cashtermin.AutoIDCashTermin))
                                             {
@@ -315,7 +315,7 @@ namespace AbacusSchnittstelle
                                     if (!(processedCashKassenbuch.ContainsKey(item.AutoIDCashTermin)) && item.GroupForGutschrift > 0 && !item.entwertet && !item.ReferenzTeilnehmerTarif.RefIDToTarif.isPersonalabrechnung)
                                     {
                                         //check if some items
-                                        foreach (tblCashTermine cashtermin in cashTerminListeeee)
+                                        foreach (tblCashTermine cashtermin in ausgewaehlteZahlungen)
                                         {
                                             if (cashtermin.GroupForGutschrift == item.GroupForGutschrift && !cashtermin.entwertet && !processedCashKassenbuch.ContainsKey(cashtermin.AutoIDCashTermin))
                                             {
@@ -371,7 +371,7 @@ namespace AbacusSchnittstelle
                                     if (!(processedCashKassenbuch.ContainsKey(item.AutoIDCashTermin)) && item.GroupForGutschrift > 0 && item.entwertet)
                                     {
                                         //check if some items
-                                        foreach (tblCashTermine cashtermin in cashTerminListeeee)
+                                        foreach (tblCashTermine cashtermin in ausgewaehlteZahlungen)
                                         {
                                             if (cashtermin.GroupForGutschrift == item.GroupForGutschrift && cashtermin.entwertet && !processedCashKassenbuch.ContainsKey(cashtermin.AutoIDCashTermin))
                                             {
@@ -544,10 +544,6 @@ namespace AbacusSchnittstelle
 
                 if (nurKontodaten)
                 {
-                    XPCollection<tblCashTermine> cashterminListeee = new XPCollection<tblCashTermine>(uow);
-                    XPQuery<tblCashTermine> cashterminListeeee = new XPQuery<tblCashTermine>(uow);
-
-
                     DateTime festerNeuerZeitpunkt = DateTime.Parse("01.01.2014");
 
                     IEnumerable<cashTermineWrapper> cashTerminXSDListe = null;
@@ -905,10 +901,10 @@ namespace AbacusSchnittstelle
             {
                 BindingList<Sonderkosten> sonderkostenListe = new BindingList<Sonderkosten>();
 
-                XPQuery<tblCashTermine> cashterminListeeee3 = new XPQuery<tblCashTermine>(XpoDefault.Session);
+                XPQuery<tblCashTermine> queryForOPMahngebueren = new XPQuery<tblCashTermine>(XpoDefault.Session);
                 // Dunned, unexported rows are read highest dunning level first, so for each group
                 // the first row seen sets the level whose fees are summed.
-                var selectedts = (from c in cashterminListeeee3 where c.isProcessedCashTermine == true && c.Mahnstufe > 0 && c.inBuchhaltungUebertragen == false select c).OrderByDescending(c => c.Mahnstufe);
+                var selectedts = (from c in queryForOPMahngebueren where c.isProcessedCashTermine == true && c.Mahnstufe > 0 && c.inBuchhaltungUebertragen == false select c).OrderByDescending(c => c.Mahnstufe);
 
                 List<int> processedMahungenEmailRechnung = new List<int>();
                 foreach (tblCashTermine itemProcessedCash in selectedts)
@@ -1056,9 +1052,9 @@ namespace AbacusSchnittstelle
                             if (mainCourseEntry != null)
                             {
                                 string kursKurztext = getFormatedString(mainCourseEntry.Kursnummer, true);
-                                string pildTeilnehmer = getFormatedString(itemProcessedCash.Besteller.DisplayName, false);
+                                string teilnehmer = getFormatedString(itemProcessedCash.Besteller.DisplayName, false);
 
-                                mahungstext = kursKurztext + " " + pildTeilnehmer;
+                                mahungstext = kursKurztext + " " + teilnehmer;
                             }
                         }
                         else

@@ -73,8 +73,7 @@ namespace AbacusSchnittstelle
                     if (dateMin.Year > 1753)
                     for (var i = dateMin; i < DateTime.Today; i = i.AddYears(1))
                     {
-                        var test = i.Year.ToString();
-                        BuchungsJahre.Add(test);
+                        BuchungsJahre.Add(i.Year.ToString());
                     }
                    labelControl1.Text = "<b>erster Tag: </b> " + dateMin.ToShortDateString() + "</br></br>" +
                                          "<b>letzter Tag: </b>" + dateMax.ToShortDateString() +
@@ -159,7 +158,7 @@ namespace AbacusSchnittstelle
 
         #endregion
 
-        #region AbaconncetFuncs
+        #region AbaConnectFuncs
 
         private void Create_Buchungsstapel(object sender, EventArgs e)
         {
@@ -619,9 +618,7 @@ namespace AbacusSchnittstelle
                 // The tax code is found by an exact string match of the row's UST text against the
                 // mapper's MWSTSatz. The text must be formatted exactly like the mapper entries.
                 // If no entry matches, mwst is null and the line gets tax code 0.
-                IEnumerable<MWSTKontenMapper> test = Kontenrahmen.MWSTKontoMapper.Where(c => c.MWSTSatz == ust);
-
-                MWSTKontenMapper mwst = test.FirstOrDefault();
+                MWSTKontenMapper mwst = Kontenrahmen.MWSTKontoMapper.FirstOrDefault(c => c.MWSTSatz == ust);
                 lineItem.TaxMethod = 2;
                 lineItem.TaxCode = (UInt16)Convert.ToInt32(mwst?.MWSTCode);
                 lineItem.TaxIncluded = 2;

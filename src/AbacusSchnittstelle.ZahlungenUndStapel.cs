@@ -99,13 +99,12 @@ namespace AbacusSchnittstelle
                         {
                             CPaymentAmountStatusList amountList = cashTermin.getPaymentAmountStatusList(cashTermin.paymentAmountStatus);
                             decimal totalPayedAmount = amountList.totalPayedAmount;
-                            decimal cashBetrag_ = cashTermin.CashBetrag;
-                            decimal remainingSUm = cashBetrag_ - totalPayedAmount;
+                            decimal remainingSum = cashTermin.CashBetrag - totalPayedAmount;
                             // Residual payment is booked only when it exceeds the open rest by
                             // less than 0.05; underpayments always pass. Example: CashBetrag 100,
                             // paid so far 60, rest 40; an amount of 40.04 is booked, 40.05 is not,
                             // 30 is booked and still closes the item.
-                            if (pay.Amount- remainingSUm < Convert.ToDecimal(0.05))
+                            if (pay.Amount- remainingSum < Convert.ToDecimal(0.05))
                             {
                                 paymentAmountStatus nPayment = new paymentAmountStatus();
                                 nPayment.additionalDescription = "Restzahlung";
