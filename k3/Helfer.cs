@@ -242,28 +242,20 @@ namespace K3Daten
     public static class replikationsStatus
     {
         /// <summary>
-        /// Die Tabelle des Eintrags; die Buchungen (tblCashTermine) stehen unter mehreren Namen
+        /// Die Tabelle des Eintrags: Cashtermin für die Buchungen (tblCashTermine)
         /// </summary>
         public enum propClass
         {
-            CASH = 0,
-            Cashtermin = CASH,
-            artCashTermine = CASH,
-            dataTableCash = CASH,
-            tblCashTermine20 = CASH,
+            Cashtermin = 0,
         }
 
         /// <summary>
-        /// Die Art der Änderung; geändert steht unter mehreren Namen
+        /// Die Art der Änderung
         /// </summary>
         public enum repStatus
         {
             neu = 0,
             update = 1,
-            Bearbeitet = update,
-            changed = update,
-            isUpdated = update,
-            verarbeitet = update,
         }
     }
 

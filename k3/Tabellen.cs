@@ -154,12 +154,6 @@ namespace K3Daten
         public string Waehrung { get; set; }
         public DateTime dateCreateCashTermine { get; set; }
         public DateTime dokErstelltAm { get; set; }
-
-        /// <summary>
-        /// Derselbe gespeicherte Wert wie dokErstelltAm
-        /// </summary>
-        [NonPersistent]
-        public DateTime docErstelltAm { get => dokErstelltAm; set => dokErstelltAm = value; }
         public DateTime Ausfuehrungstermin { get; set; }
         public DateTime bezahltAm { get; set; }
         public int docID { get; set; }

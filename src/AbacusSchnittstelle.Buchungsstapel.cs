@@ -167,7 +167,7 @@ MessageBoxButtons.YesNo) == DialogResult.Yes) setInvoiceDateSameAsCentralDate = 
                                                                                                       where cash.Ausfuehrungstermin >= dateMinThisYear && cash.Ausfuehrungstermin <= dateMaxThisYear && cash.inBuchhaltungUebertragen == false && cash.Mahnstufe == 0
                                                                                                       select cash;
                         else dataForExport = from cash in cashTermine
-                                             where cash.docErstelltAm >= dateMinThisYear && cash.docErstelltAm <= dateMaxThisYear && cash.inBuchhaltungUebertragen == false && cash.Mahnstufe == 0
+                                             where cash.dokErstelltAm >= dateMinThisYear && cash.dokErstelltAm <= dateMaxThisYear && cash.inBuchhaltungUebertragen == false && cash.Mahnstufe == 0
                                              select cash;
                     }
                     var dataList = dataForExport.ToList();
@@ -1077,7 +1077,7 @@ MessageBoxButtons.YesNo) == DialogResult.Yes) setInvoiceDateSameAsCentralDate = 
                         {
                             // With replication on, an update entry is recorded for the record's
                             // repGuid before it is saved.
-                            streamHelper.setReplikationsEintraege(replikationsStatus.propClass.dataTableCash, replikationsStatus.repStatus.isUpdated, cashnew.repGuid);
+                            streamHelper.setReplikationsEintraege(replikationsStatus.propClass.Cashtermin, replikationsStatus.repStatus.update, cashnew.repGuid);
                         }
                         cashnew.Save();
                     }
@@ -1094,7 +1094,7 @@ MessageBoxButtons.YesNo) == DialogResult.Yes) setInvoiceDateSameAsCentralDate = 
                             cashnew.BuchhaltungsstapelDatum = stapelDatum;
                             if (globaleWerte.Instance().nutzeReplikation)
                             {
-                                streamHelper.setReplikationsEintraege(replikationsStatus.propClass.dataTableCash, replikationsStatus.repStatus.isUpdated, cashnew.repGuid);
+                                streamHelper.setReplikationsEintraege(replikationsStatus.propClass.Cashtermin, replikationsStatus.repStatus.update, cashnew.repGuid);
                             }
                             cashnew.Save();
                         }
@@ -1108,7 +1108,7 @@ MessageBoxButtons.YesNo) == DialogResult.Yes) setInvoiceDateSameAsCentralDate = 
                         cashnew.BuchhaltungsstapelDatum = stapelDatum;
                         if (globaleWerte.Instance().nutzeReplikation)
                         {
-                            streamHelper.setReplikationsEintraege(replikationsStatus.propClass.dataTableCash, replikationsStatus.repStatus.isUpdated, cashnew.repGuid);
+                            streamHelper.setReplikationsEintraege(replikationsStatus.propClass.Cashtermin, replikationsStatus.repStatus.update, cashnew.repGuid);
                         }
                         cashnew.Save();
                     }

@@ -237,7 +237,7 @@ namespace AbacusSchnittstelle
                             AlleCashZahlungenIQueryable = alleCash.Where(cash  => cash.CashBetrag > 0 && cash.Ausfuehrungstermin >= dateMinThisYear && cash.Ausfuehrungstermin <= dateMaxThisYear && cash.ReferenzTeilnehmerTarif.RefIDToTarif.isPersonalabrechnung == false && cash.Mahnstufe == 0);
                         else
                             //In diese Liste kommen die Rechnungen, die in das hier gesetzte Jahres-Datum billden
-                            AlleCashZahlungenIQueryable = alleCash.Where(cash => (cash.CashBetrag > 0 && cash.docErstelltAm >= dateMinThisYear && cash.docErstelltAm <= dateMaxThisYear || cash.entwertet == true) && cash.ReferenzTeilnehmerTarif.RefIDToTarif.isPersonalabrechnung == false && cash.Mahnstufe == 0);
+                            AlleCashZahlungenIQueryable = alleCash.Where(cash => (cash.CashBetrag > 0 && cash.dokErstelltAm >= dateMinThisYear && cash.dokErstelltAm <= dateMaxThisYear || cash.entwertet == true) && cash.ReferenzTeilnehmerTarif.RefIDToTarif.isPersonalabrechnung == false && cash.Mahnstufe == 0);
                     }
                     else
                     {
@@ -1237,7 +1237,7 @@ namespace AbacusSchnittstelle
 
                     if (K3Daten.globaleWerte.Instance().nutzeReplikation)
                     {
-                        K3Daten.streamHelper.setReplikationsEintraege(replikationsStatus.propClass.tblCashTermine20, replikationsStatus.repStatus.verarbeitet, ta.repGuid);
+                        K3Daten.streamHelper.setReplikationsEintraege(replikationsStatus.propClass.Cashtermin, replikationsStatus.repStatus.update, ta.repGuid);
                     }
 
                     ta.Save();
@@ -1259,7 +1259,7 @@ namespace AbacusSchnittstelle
 
                         if (K3Daten.globaleWerte.Instance().nutzeReplikation)
                         {
-                            K3Daten.streamHelper.setReplikationsEintraege(replikationsStatus.propClass.tblCashTermine20, replikationsStatus.repStatus.verarbeitet, ta.repGuid);
+                            K3Daten.streamHelper.setReplikationsEintraege(replikationsStatus.propClass.Cashtermin, replikationsStatus.repStatus.update, ta.repGuid);
                         }
 
                         ta.Save();
@@ -1282,7 +1282,7 @@ namespace AbacusSchnittstelle
 
                     if (K3Daten.globaleWerte.Instance().nutzeReplikation)
                     {
-                        K3Daten.streamHelper.setReplikationsEintraege(replikationsStatus.propClass.tblCashTermine20, replikationsStatus.repStatus.verarbeitet, ta.repGuid);
+                        K3Daten.streamHelper.setReplikationsEintraege(replikationsStatus.propClass.Cashtermin, replikationsStatus.repStatus.update, ta.repGuid);
                     }
 
                     ta.Save();

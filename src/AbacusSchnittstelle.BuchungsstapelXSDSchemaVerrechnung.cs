@@ -1112,7 +1112,7 @@ namespace AbacusSchnittstelle
 					CashTempo.inBuchhaltungUebertragenVerrechnungen = true;
 					CashTempo.BuchhaltungsstapelNummer = StapelID;
 					CashTempo.BuchhaltungsstapelDatum = now;
-					if (globaleWerte.Instance().nutzeReplikation) streamHelper.setReplikationsEintraege(replikationsStatus.propClass.artCashTermine, replikationsStatus.repStatus.changed, CashTempo.repGuid, null);
+					if (globaleWerte.Instance().nutzeReplikation) streamHelper.setReplikationsEintraege(replikationsStatus.propClass.Cashtermin, replikationsStatus.repStatus.update, CashTempo.repGuid, null);
 					CashTempo.Save();
 					wquOW.CommitChanges();
 				}
@@ -1122,7 +1122,7 @@ namespace AbacusSchnittstelle
 					CashTempo.inBuchhaltungUebertragenVerrechnungen = true;
 					CashTempo.BuchhaltungsstapelNummer = StapelID;
 					CashTempo.BuchhaltungsstapelDatum = now;
-					if (globaleWerte.Instance().nutzeReplikation) streamHelper.setReplikationsEintraege(replikationsStatus.propClass.artCashTermine, replikationsStatus.repStatus.changed, CashTempo.repGuid, null);
+					if (globaleWerte.Instance().nutzeReplikation) streamHelper.setReplikationsEintraege(replikationsStatus.propClass.Cashtermin, replikationsStatus.repStatus.update, CashTempo.repGuid, null);
 					CashTempo.Save();
 					wquOW.CommitChanges();
 				}
@@ -1136,7 +1136,7 @@ namespace AbacusSchnittstelle
 					CashTempo.inBuchhaltungUebertragenKasse = true;
 					CashTempo.BuchhaltungsstapelNummer = StapelID;
 					CashTempo.BuchhaltungsstapelDatum = now;
-					if (globaleWerte.Instance().nutzeReplikation) streamHelper.setReplikationsEintraege(replikationsStatus.propClass.artCashTermine, replikationsStatus.repStatus.changed, CashTempo.repGuid, null);
+					if (globaleWerte.Instance().nutzeReplikation) streamHelper.setReplikationsEintraege(replikationsStatus.propClass.Cashtermin, replikationsStatus.repStatus.update, CashTempo.repGuid, null);
 					CashTempo.Save();
 					wquOW.CommitChanges();
 				}

@@ -83,7 +83,7 @@ namespace AbacusSchnittstelle
                                 {
                                     // The replication entry is written before the save, keyed by
                                     // the record's replication id.
-                                    streamHelper.setReplikationsEintraege(replikationsStatus.propClass.CASH, replikationsStatus.repStatus.Bearbeitet, cT.repGuid);
+                                    streamHelper.setReplikationsEintraege(replikationsStatus.propClass.Cashtermin, replikationsStatus.repStatus.update, cT.repGuid);
                                 }
 
                                 cT.Save();

@@ -212,7 +212,7 @@ namespace AbacusSchnittstelle
                     }
                     else
                     {
-                        toCreateNetto.ValueDate = cT.docErstelltAm.Date.ToString();
+                        toCreateNetto.ValueDate = cT.dokErstelltAm.Date.ToString();
                     }
                 }
 
@@ -251,7 +251,7 @@ namespace AbacusSchnittstelle
                 }
                 catch
                 {
-                    toCreateNetto.EntryDate = cT.docErstelltAm.Date.ToString();
+                    toCreateNetto.EntryDate = cT.dokErstelltAm.Date.ToString();
                 }
 
                 toCreateNetto.Currency = PropertiesClass.AbacusKeyCurrency;
@@ -315,7 +315,7 @@ namespace AbacusSchnittstelle
                     }
                     else
                     {
-                        toCreateMWST.ValueDate = cT.docErstelltAm.Date.ToString();
+                        toCreateMWST.ValueDate = cT.dokErstelltAm.Date.ToString();
                     }
 
                     toCreateMWST.DebitCredit = "D";
@@ -347,7 +347,7 @@ namespace AbacusSchnittstelle
                     }
                     catch
                     {
-                        toCreateMWST.EntryDate = cT.docErstelltAm.Date.ToString();
+                        toCreateMWST.EntryDate = cT.dokErstelltAm.Date.ToString();
                     }
 
                     if (mwst < 0)

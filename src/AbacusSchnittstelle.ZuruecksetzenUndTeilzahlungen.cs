@@ -116,8 +116,8 @@ namespace AbacusSchnittstelle {
                                      select cash;
                             } else {
                                 cw = from cash in cc
-                                     where cash.docErstelltAm >= dateMinThisYear
-                                     && cash.docErstelltAm <= dateMaxThisYear
+                                     where cash.dokErstelltAm >= dateMinThisYear
+                                     && cash.dokErstelltAm <= dateMaxThisYear
                                      && cash.Mahnstufe == 0
                                      select cash;
                             }

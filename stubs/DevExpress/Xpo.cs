@@ -41,11 +41,6 @@ namespace DevExpress.Xpo
         public string Name { get; }
     }
 
-    [AttributeUsage(AttributeTargets.Property)]
-    public sealed class NonPersistentAttribute : Attribute
-    {
-    }
-
     public abstract class PersistentBase
     {
         private readonly Dictionary<string, object> collections = new Dictionary<string, object>();
@@ -136,7 +131,7 @@ namespace DevExpress.Xpo
         private ClassInfo(Type type)
         {
             Properties = type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
-                .Where(p => p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0 && p.GetCustomAttribute<NonPersistentAttribute>() == null)
+                .Where(p => p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0)
                 .ToList();
             Key = Properties.First(p => p.GetCustomAttribute<KeyAttribute>() != null);
             AutoKey = Key.GetCustomAttribute<KeyAttribute>().AutoGenerate;
