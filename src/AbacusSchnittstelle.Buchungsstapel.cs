@@ -228,7 +228,7 @@ MessageBoxButtons.YesNo) == DialogResult.Yes) setInvoiceDateSameAsCentralDate = 
                             // placeholder net of 0.01 per tax row, or one row with 0 tax when it
                             // has none. These rows are then written once normal and once reversed
                             // under the "ARE"/"GUE" codes.
-                            if (procHelper.getTotalAmountOfInvoice(cashtermin.GroupForSummaryInt) <= Convert.ToDecimal(1.50))
+                            if (procHelper.getTotalAmountOfInvoice(cashtermin.GroupForSummaryInt) <= 1.50m)
                             {
                                 foreach (K3Daten.tblCashTermine cTNettoBookable in dataList)
                                 {
@@ -240,7 +240,7 @@ MessageBoxButtons.YesNo) == DialogResult.Yes) setInvoiceDateSameAsCentralDate = 
                                         {
                                             string nettostring = "0.01";
                                             decimal nettobetrag = System.Convert.ToDecimal(nettostring, CultureInfo.InvariantCulture);
-                                            dtUST = Helpers.addRowdtUmsatzsteuer(dtUST, nettobetrag, Convert.ToDecimal(0), true, cTNettoBookable);
+                                            dtUST = Helpers.addRowdtUmsatzsteuer(dtUST, nettobetrag, 0m, true, cTNettoBookable);
                                         }
                                         else
                                         {

@@ -273,7 +273,7 @@ namespace AbacusSchnittstelle
                             // group is marked processed with a 0.01 net placeholder per tax rate,
                             // and no booking is written for it; that way small amounts still get
                             // stamped as exported.
-                            if (procHelper.getTotalAmountOfInvoice(temp.GroupForSummaryInt) <= Convert.ToDecimal(1.5))
+                            if (procHelper.getTotalAmountOfInvoice(temp.GroupForSummaryInt) <= 1.5m)
                             {
                                 
                                 foreach (tblCashTermine temp1 in AlleCashZahlungenIQueryable)
@@ -290,7 +290,7 @@ namespace AbacusSchnittstelle
                                         {
                                             String NettoBetrag = "0.01";
                                             Decimal dnetto1 = Convert.ToDecimal(NettoBetrag, CultureInfo.InvariantCulture);
-                                            dtUST = Helpers.addRowdtUmsatzsteuer(dtUST, dnetto1, Convert.ToDecimal(0), true, temp1);
+                                            dtUST = Helpers.addRowdtUmsatzsteuer(dtUST, dnetto1, 0m, true, temp1);
                                         }
                                         else
                                         {
@@ -319,7 +319,7 @@ namespace AbacusSchnittstelle
                             
                             // A cancelled total of 1.50 or more overrides the small-amount rule so
                             // the cancellation is still booked.
-                            if (procHelper.getTotalAmountOfInvoiceEntwertet(temp.GroupForSummaryInt) >= Convert.ToDecimal(1.5))
+                            if (procHelper.getTotalAmountOfInvoiceEntwertet(temp.GroupForSummaryInt) >= 1.5m)
                                 dieBuchunganlegen = true;
 
                             // A record already folded into another group's booking, or taken by

@@ -227,7 +227,7 @@ namespace AbacusSchnittstelle
 							// VAT rate, or one 0.01 row at 0 % when it has no VAT detail.
 							// prepareBooking then stays false, so the erstelleDatenzeile pair
 							// further down is used instead of a transaction item.
-							if (cash.CashBetrag <= Convert.ToDecimal(0.05))
+							if (cash.CashBetrag <= 0.05m)
 							{
 								foreach (tblCashTermine ca in GetCash1)
 								{
@@ -242,7 +242,7 @@ namespace AbacusSchnittstelle
 											{
 												string netBetrag = "0.01";
 												decimal bruttoBetragConverted = Convert.ToDecimal(netBetrag, System.Globalization.CultureInfo.InvariantCulture);
-												dtUST = addRowdtUmsatzsteuer(dtUST, bruttoBetragConverted, Convert.ToDecimal(0), true, ca);
+												dtUST = addRowdtUmsatzsteuer(dtUST, bruttoBetragConverted, 0m, true, ca);
 											}
 											else
 											{
@@ -325,9 +325,9 @@ namespace AbacusSchnittstelle
 												var x = (dr["BruttoBetrag"].ToString());
 												x = x.Replace(",", ".");
 												decimal bruttoBetragConverted = Convert.ToDecimal(x, System.Globalization.CultureInfo.InvariantCulture);
-												var xx = (dr["UST"].ToString());
-												xx = xx.Replace(",", ".");
-												decimal UStvalue = Convert.ToDecimal(xx, System.Globalization.CultureInfo.InvariantCulture);
+												var ustString = dr["UST"].ToString();
+												ustString = ustString.Replace(",", ".");
+												decimal UStvalue = Convert.ToDecimal(ustString, System.Globalization.CultureInfo.InvariantCulture);
 
 												dtUST = addRowdtUmsatzsteuer(dtUST, bruttoBetragConverted, UStvalue, true);
 											}
@@ -356,9 +356,9 @@ namespace AbacusSchnittstelle
 													var x = (dr["BruttoBetrag"].ToString());
 													x = x.Replace(",", ".");
 													decimal bruttoBetragConverted = Convert.ToDecimal(x, System.Globalization.CultureInfo.InvariantCulture);
-													var xx = (dr["UST"].ToString());
-													xx = xx.Replace(",", ".");
-													decimal UStvalue = Convert.ToDecimal(xx, System.Globalization.CultureInfo.InvariantCulture);
+													var ustString = dr["UST"].ToString();
+													ustString = ustString.Replace(",", ".");
+													decimal UStvalue = Convert.ToDecimal(ustString, System.Globalization.CultureInfo.InvariantCulture);
 
 													dtUST = addRowdtUmsatzsteuer(dtUST, bruttoBetragConverted, UStvalue, true);
 												}
@@ -388,9 +388,9 @@ namespace AbacusSchnittstelle
 												var x = (dr["BruttoBetrag"].ToString());
 												x = x.Replace(",", ".");
 												decimal bruttoBetragConverted = Convert.ToDecimal(x, System.Globalization.CultureInfo.InvariantCulture);
-												var xx = (dr["UST"].ToString());
-												xx = xx.Replace(",", ".");
-												decimal UStvalue = Convert.ToDecimal(xx, System.Globalization.CultureInfo.InvariantCulture);
+												var ustString = dr["UST"].ToString();
+												ustString = ustString.Replace(",", ".");
+												decimal UStvalue = Convert.ToDecimal(ustString, System.Globalization.CultureInfo.InvariantCulture);
 
 												dtUST = addRowdtUmsatzsteuer(dtUST, bruttoBetragConverted, UStvalue, true);
 											}

@@ -242,7 +242,7 @@ namespace AbacusSchnittstelle
                                 // of the group is posted with a nominal net of 0.01 per tax rate
                                 // instead of its real amount, and the item then takes the cash
                                 // book branch below.
-                                if (item.CashBetrag <= Convert.ToDecimal(0.04))
+                                if (item.CashBetrag <= 0.04m)
                                 {
                                     foreach (tblCashTermine cashtermin in ausgewaehlteZahlungen)
                                     {
@@ -258,7 +258,7 @@ namespace AbacusSchnittstelle
                                                 string data = "0.01";
                                                 decimal nettoCash = Convert.ToDecimal(data, CultureInfo.InvariantCulture);
                                                 //keine Ust hinterlegt
-                                                dtUST = Helpers.addRowdtUmsatzsteuer(dtUST, nettoCash, Convert.ToDecimal(0), true, cashtermin);
+                                                dtUST = Helpers.addRowdtUmsatzsteuer(dtUST, nettoCash, 0m, true, cashtermin);
 
                                             }
                                             else

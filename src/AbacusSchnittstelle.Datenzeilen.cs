@@ -264,7 +264,7 @@ namespace AbacusSchnittstelle
 
                 // VAT rates up to 0.01 count as tax-free. In that case the gross amount is booked
                 // as net and no VAT line is produced.
-                if (ust > Convert.ToDecimal(0.01))
+                if (ust > 0.01m)
                 {
                     // The net value is derived from the gross using the rate. Example: a gross of
                     // 107.70 at 7.7 gives a net of 100.00, depending on how BruttoNetto rounds.
@@ -302,7 +302,7 @@ namespace AbacusSchnittstelle
 
                 // The VAT line is only added for taxed rows. It uses the USTBetrag column, made
                 // unsigned in the same way as the net amount.
-                if (ust > Convert.ToDecimal(0.01))
+                if (ust > 0.01m)
                 {
                     //Create MWST-Booking
                     BuchungsstapelAbacus toCreateMWST = new BuchungsstapelAbacus();

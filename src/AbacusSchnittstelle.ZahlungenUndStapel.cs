@@ -104,7 +104,7 @@ namespace AbacusSchnittstelle
                             // less than 0.05; underpayments always pass. Example: CashBetrag 100,
                             // paid so far 60, rest 40; an amount of 40.04 is booked, 40.05 is not,
                             // 30 is booked and still closes the item.
-                            if (pay.Amount- remainingSum < Convert.ToDecimal(0.05))
+                            if (pay.Amount- remainingSum < 0.05m)
                             {
                                 paymentAmountStatus nPayment = new paymentAmountStatus();
                                 nPayment.additionalDescription = "Restzahlung";

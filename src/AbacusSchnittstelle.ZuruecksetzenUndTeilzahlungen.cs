@@ -69,7 +69,7 @@ namespace AbacusSchnittstelle {
                                 // The stored end day for February cannot fit both cases, so in a
                                 // non-leap year the end is forced to 28 February. For example,
                                 // 2023 gives 28.02.2023, while 2024 keeps the stored end day.
-                                if (!System.DateTime.IsLeapYear((int)System.Convert.ToInt16(cboBuchungsJahre.SelectedItem.ToString())) &&
+                                if (!System.DateTime.IsLeapYear(System.Convert.ToInt16(cboBuchungsJahre.SelectedItem.ToString())) &&
                                 cboBuchungsMonat.SelectedItem.ToString().ToLower().Contains("februar"))
                                     this.d2 = System.DateTime.Parse("28.02." + cboBuchungsJahre.SelectedItem.ToString());
                                 else
@@ -89,7 +89,7 @@ namespace AbacusSchnittstelle {
                         // Both bounds are inclusive and use the same February rule as d1 and d2,
                         // so the whole chosen month is covered.
                         dateMinThisYear = System.DateTime.Parse(deltime + System.Convert.ToInt16(cboBuchungsJahre.SelectedItem.ToString()).ToString());
-                                        if (!System.DateTime.IsLeapYear((int)System.Convert.ToInt16(cboBuchungsJahre.SelectedItem.ToString())) &&
+                                        if (!System.DateTime.IsLeapYear(System.Convert.ToInt16(cboBuchungsJahre.SelectedItem.ToString())) &&
                                         cboBuchungsMonat.SelectedItem.ToString().ToLower().Contains("februar"))
                                             dateMaxThisYear = System.DateTime.Parse("28.02." + cboBuchungsJahre.SelectedItem.ToString());
                                         else

@@ -303,7 +303,7 @@ namespace AbacusSchnittstelle
             // box gets fewer years or none.
             foreach (string s in this.BuchungsJahre)
             {
-                this.cboBuchungsJahre.Properties.Items.Add(s.ToString());
+                this.cboBuchungsJahre.Properties.Items.Add(s);
             }
             this.noLoad = true;
           
