@@ -109,8 +109,7 @@ namespace AbacusSchnittstelle
                         versionsID = vs.VersionsID;
                     }
 
-                    MemoryStream memoryStream = new MemoryStream();
-                    memoryStream = streamHelper.CreateMemoryStream(Path.Combine(streamHelper.AssemblyDirectory, "abacus\\abacus.pop"));
+                    MemoryStream memoryStream = streamHelper.CreateMemoryStream(Path.Combine(streamHelper.AssemblyDirectory, "abacus\\abacus.pop"));
 
                     vs.doc = streamHelper.convertToCompressedByte(memoryStream);
                     vs.docExt = "AbacusProperties";
@@ -149,8 +148,7 @@ namespace AbacusSchnittstelle
                             versionsID = vs.VersionsID;
                         }
 
-                        MemoryStream memoryStream = new MemoryStream();
-                        memoryStream = streamHelper.CreateMemoryStream(file);
+                        MemoryStream memoryStream = streamHelper.CreateMemoryStream(file);
 
                         vs.doc = streamHelper.convertToCompressedByte(memoryStream);
                         vs.docExt = "pop";
