@@ -76,7 +76,7 @@ namespace AbacusSchnittstelle
 					daytoday = "0" + daytoday;
 
 				// Builds yyyyMMdd from today. Month 3 and day 5 give 03 and 05.
-				string libPolicyUntil = viewJahrToday + monthtoday + daytoday;
+				string datestring = viewJahrToday + monthtoday + daytoday;
 				// A short date shown as 05.03. followed by the year leaves 0503 once the year and
 				// the dots are removed.
 				string nachweis = DateTime.Today.Date.ToShortDateString();
@@ -84,7 +84,7 @@ namespace AbacusSchnittstelle
 				nachweis = nachweis.Replace(".", "");
 
 				headers.Datum_von = Jahr + dr[0].ToString();
-				headers.Datum_bis = libPolicyUntil;
+				headers.Datum_bis = datestring;
 				headers.Bezeichnung = "RE " + nachweis + " " + Jahr;
 
 				// In current-month mode the range starts at a fixed early date. All unexported
